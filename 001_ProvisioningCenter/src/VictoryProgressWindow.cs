@@ -1,0 +1,36 @@
+using ProvisioningLib;
+
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+
+namespace ProvisioningCenter
+{
+    public partial class VictoryProgressWindow : Window
+    {
+
+
+        //Constructor
+        public VictoryProgressWindow()
+        {
+            InitializeComponent();
+            this.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+            FillProgressLb(Utility.Work.VictoryProgressL);
+        }
+
+        private void FillProgressLb(VictoryProgressList victoryProgressL)
+        {
+            // Cleared first so a refill never duplicates rows.
+            this.progressLb.Items.Clear();
+
+            // The header is always the first row, even when no steps were recorded.
+            Run run1 = VictoryProgressItem.FillHeader();
+            progressLb.Items.Add(run1);
+            foreach (VictoryProgressItem item in victoryProgressL)
+            {
+                progressLb.Items.Add(item.FillLine());
+            }
+        }
+
+    }
+}
