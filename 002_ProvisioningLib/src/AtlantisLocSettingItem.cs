@@ -5,7 +5,7 @@ using System.Windows.Media.TextFormatting;
 using System.Xml.Serialization;
 using System.IO;
 using static WpfGameLib.IdLibrary;
-using Utility;
+using static ProvisioningLib.Utility;
 
 using NLog; // for Logger, LogManager
 using NLog.Config; // for LoggingConfiguration

@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using System.IO;
 using System.Collections;
 using static WpfGameLib.IdLibrary;
-using Utility;
+using static ProvisioningLib.Utility;
 using System.Windows.Media.TextFormatting;
 using System.Windows.Forms;
 using System.Drawing.Printing;
@@ -639,7 +639,7 @@ namespace ProvisioningLib
             {
                 list2.Logit(NLog.LogLevel.Info, "", "Tester:4: created list:", LogDocDepth.MAXIMUM);
 
-                idx = list2.FindQuadrant(Quadrant.NORTHEAST);
+                idx = list2.FindQuadrant(Quadrant.NORTHWEST);
                 if (idx >= 0)
                 {
                     logger.Info("Tester: FindQuadrant(unused) succeeded, returning false");

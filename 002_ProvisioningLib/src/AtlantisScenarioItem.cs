@@ -175,7 +175,7 @@ namespace ProvisioningLib
     public string LogitDetailToString(LogLevel aLevel, string aIndent, string aHeader, LogDocDepth aDepth)
     {
       // When WithinLoggerLevel rejects aLevel, no text is built and callers get an empty string.
-      if (!logger.WithinLoggerLevel(aLevel))
+      if (!WithinLoggerLevel(logger, aLevel))
       {
         return "";
       } // if off the current level

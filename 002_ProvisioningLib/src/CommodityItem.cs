@@ -613,7 +613,7 @@ namespace ProvisioningLib
                 }
             }
 
-            return new CommodityList(result);
+            return new CommodityList() { TheListValue = result };
         }
 
         /// <summary>

@@ -124,11 +124,11 @@ namespace ProvisioningLib
         }
         /// <summary>
         /// Lets foreach run over a CommodityList directly. It yields the items in list order as
-        /// plain objects.
+        /// CommodityItems.
         /// </summary>
-        public IEnumerator GetEnumerator()
+        public IEnumerator<CommodityItem> GetEnumerator()
         {
-            foreach (Object obj in mTheList)
+            foreach (CommodityItem obj in mTheList)
                 yield return obj;
         }
         /// <summary>

@@ -594,7 +594,7 @@ namespace ProvisioningLib
             if (firingU == Unit.UnitType.INF && aScenarioName == SCEN_URBAN)
                 return true;
 
-            if (firingU == Unit.UnitType.ANTI_TANK && aScenarioName == SCEN_DESERT)
+            if (firingU == Unit.UnitType.RECON && aScenarioName == SCEN_DESERT)
                 return true;
 
             return false;

@@ -674,8 +674,8 @@ namespace ProvisioningLib
 
             switch ( ei.ETypeValue )
             {
-                case EventItem.EType.STABLE_SUPPLY_ADD:
-                case EventItem.EType.STABLE_SUPPLY_SUB:
+                case EventItem.EType.UPDATE_TECH:
+                case EventItem.EType.ADD_FACTORY:
                     // The item's own result decides whether it is marked completed.
                     return ei.ProcessGameEvent(aCanvas, aSummaryMsgs,
                                                aUpdateSupplyUc);

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Utility;
 
-using static Utility.Utility;
+using static ProvisioningLib.Utility;
 
 namespace ProvisioningLib
 {

@@ -27,6 +27,7 @@ namespace ProvisioningLib
     /// XmlSerializer writes these members by name. Renaming one stops saved files that use the old
     /// name from loading, while reordering or inserting members does not change the files.
     /// </summary>
+    [XmlType("RangeUnitType")]
     public enum UnitType
     {
       NEW,    // allow any sort, the default at the Add (Aux Units) button
@@ -1029,10 +1030,10 @@ namespace ProvisioningLib
       {
         lList2.Logit(LogLevel.Info, "", "Tester:4: created list:", IdLibrary.LogDocDepth.DETAIL);
 
-        int index0 = lList2.FindType(UnitRangeItem.UnitType.JEEPINF);
+        int index0 = lList2.FindType(UnitRangeItem.UnitType.NEW);
         if (index0 >= 0)
         {
-          logger.Info("Tester: FindType(-1) succeeded, returning false");
+          logger.Info("Tester: FindType(unused) succeeded, returning false");
           return false;
         }
         index0 = lList2.FindType(lList2[0].TypeValue);
