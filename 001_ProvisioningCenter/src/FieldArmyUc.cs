@@ -1,0 +1,10 @@
+using System.Windows.Controls;
+
+namespace ProvisioningCenter
+{
+    // skeleton, to be written
+    public class FieldArmyUc : UserControl
+    {
+        public enum LayoutDirection { TOP_DOWN, BOTTOM_UP }
+    }
+}

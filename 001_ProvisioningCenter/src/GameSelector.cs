@@ -1,0 +1,9 @@
+using System.Windows.Controls;
+
+namespace ProvisioningCenter
+{
+    // skeleton, to be written
+    public class GameSelector : UserControl
+    {
+    }
+}
