@@ -263,7 +263,7 @@ namespace ProvisioningCenter
             {
                 specBg.AddUnit(aUnit, true);
             }
-            else if (aUnit.Owner == Utility.Side.Blue)
+            else if (aUnit.Owner == Utility.Side.WHITE)
             {
                 // The list receives a new Unit built from aUnit, while the grid is given aUnit
                 // itself.
@@ -325,7 +325,7 @@ namespace ProvisioningCenter
             // make the visibility correct - sometimes this is false after a recentBtn push
             SetRoundVisibility(System.Windows.Visibility.Visible);
             // Clears any result left from a prior battle before fighting starts.
-            Utility.BattleResult = Utility.TriState.None;
+            Utility.BattleResult = Utility.TriState.UNDECIDED;
 
             // FillGrid runs after the rounds are set, so IsInBattle selects the fight layout.
             FillGrid();
@@ -422,8 +422,8 @@ namespace ProvisioningCenter
 
             // Start with any suppressed units unsuppressed, so spies affect the bonuses
             ClearUnitSuppression();
-            Unit.LogitInfo(Utility.Work.mFriendlies, NLog.LogLevel.Info, "", "Friendly: ");
-            Unit.LogitInfo(Utility.Work.mEnemies, NLog.LogLevel.Info, "", "Enemy: ");
+            Unit.LogitInfo(Utility.Work.mFriendlies, NLog.LogLevel.Info, "", "Friendly: ", IdLibrary.LogDocDepth.LIGHT);
+            Unit.LogitInfo(Utility.Work.mEnemies, NLog.LogLevel.Info, "", "Enemy: ", IdLibrary.LogDocDepth.LIGHT);
 
             // Do stuff: Spies, Shooting
             specBg.FlashGroup(new Action<object>(DoNothingRoutine));
@@ -481,16 +481,16 @@ namespace ProvisioningCenter
             // Setting rounds to 0 before FillGrid makes it lay out the build configuration and
             // makes IsInBattle false.
             mRoundsLeft = 0;
-            Utility.BattleResult = Utility.TriState.None;
+            Utility.BattleResult = Utility.TriState.UNDECIDED;
             // A win needs no enemies and some friendlies, and a loss the reverse. Both sides
-            // empty, or both alive when the rounds run out, leaves None.
+            // empty, or both alive when the rounds run out, leaves UNDECIDED.
             if (enemyAlive.Count < 1 && friendlyAlive.Count > 0)
             {
-                Utility.BattleResult = Utility.TriState.Win;
+                Utility.BattleResult = Utility.TriState.SUCCESS;
             }
             else if (enemyAlive.Count > 0 && friendlyAlive.Count < 1)
             {
-                Utility.BattleResult = Utility.TriState.Loss;
+                Utility.BattleResult = Utility.TriState.FAIL;
             }
             FillLabel(friendlyAlive, enemyAlive);
             // The unit lists are cleared only after the result and label have been computed from
@@ -523,7 +523,7 @@ namespace ProvisioningCenter
             // Blocks the calling thread for 200 ms before resolving fire.
             Thread.Sleep(200);
             List<Unit> allUnits = BuildWeightedUnitList(Utility.Work.mFriendlies, Utility.Work.mSpecFriendlies, Utility.Work.mEnemies, Utility.Work.mSpecEnemies);
-            Unit.LogitInfo(allUnits, NLog.LogLevel.Info, "", "EnEndSequenceRoutine: allUnits: ");
+            Unit.LogitInfo(allUnits, NLog.LogLevel.Info, "", "EnEndSequenceRoutine: allUnits: ", IdLibrary.LogDocDepth.LIGHT);
             // Units fire in descending weight order. A unit killed earlier in this loop is skipped
             // because IsAlive is checked per unit. Suppressed units do not fire.
             foreach(Unit aUnit in allUnits)
@@ -657,33 +657,33 @@ namespace ProvisioningCenter
             // opposite side, but if cav or arty, must target same
             List<Unit> tempList = allUnits.FindAll(x => x.IsAlive && x.Owner != firingU.Owner);
             logger.Info("Shoot: firingU=" + firingU);
-            // Cavalry, artillery and Pl units only fire at their own type. With none available
-            // they use a specialist action instead. The bool is true when the shooter is not Blue,
+            // Recon, artillery and infantry units only fire at their own type. With none available
+            // they use a specialist action instead. The bool is true when the shooter is not WHITE,
             // which makes the action hit the friendly army.
-            if (firingU.UType == Unit.UnitType.Cav)
+            if (firingU.UType == Unit.UnitType.RECON)
             {
-                tempList = tempList.FindAll(x => x.UType == Unit.UnitType.Cav);
+                tempList = tempList.FindAll(x => x.UType == Unit.UnitType.RECON);
                 if (tempList.Count < 1)
                 {
-                    SuppressRandomUnit(firingU, (firingU.Owner != Utility.Side.Blue));
+                    SuppressRandomUnit(firingU, (firingU.Owner != Utility.Side.WHITE));
                     return;
                 }
             }
-            else if (firingU.UType == Unit.UnitType.Arty)
+            else if (firingU.UType == Unit.UnitType.ARTY)
             {
-                tempList = tempList.FindAll(x => x.UType == Unit.UnitType.Arty);
+                tempList = tempList.FindAll(x => x.UType == Unit.UnitType.ARTY);
                 if (tempList.Count < 1)
                 {
-                    DamageCoastalUnit(firingU, (firingU.Owner != Utility.Side.Blue));
+                    DamageCoastalUnit(firingU, (firingU.Owner != Utility.Side.WHITE));
                     return;
                 }
             }
-            else if (firingU.UType == Unit.UnitType.Pl)
+            else if (firingU.UType == Unit.UnitType.INF)
             {
-                tempList = tempList.FindAll(x => x.UType == Unit.UnitType.Pl);
+                tempList = tempList.FindAll(x => x.UType == Unit.UnitType.INF);
                 if (tempList.Count < 1)
                 {
-                    DamageRandomUnit(firingU, (firingU.Owner != Utility.Side.Blue));
+                    DamageRandomUnit(firingU, (firingU.Owner != Utility.Side.WHITE));
                     return;
                 }
             }
@@ -852,13 +852,13 @@ namespace ProvisioningCenter
             int attackerBonus = GetAttackerBonus(firingU, base5Mod);
             int defenderBonus = GetDefenderBonus(aUnitHit, base5Mod);
             // AAR COSTS
-            if (firingU.Owner == Utility.Side.Blue && Utility.Work.mScenarioName == "Grim")
+            if (firingU.Owner == Utility.Side.WHITE && Utility.Work.mScenarioName == "Grim")
             {
                 // The cast truncates toward zero, so 10 becomes 7, 5 becomes 3 and -6 becomes -4.
-                // This applies only to Blue units in the "Grim" scenario.
+                // This applies only to WHITE units in the "Grim" scenario.
                 attackerBonus = (int)(attackerBonus * 0.7);
             }
-            if (aUnitHit.Owner == Utility.Side.Blue && Utility.Work.mScenarioName == "Grim")
+            if (aUnitHit.Owner == Utility.Side.WHITE && Utility.Work.mScenarioName == "Grim")
             {
                 defenderBonus = (int)(defenderBonus * 0.7);
             }
@@ -1024,9 +1024,9 @@ namespace ProvisioningCenter
         private int GetSideBonus(Unit aUnit, bool aIsAttacking)
         {
             int sideBonus;
-            // Blue uses the bonuses built from the bottom army and every other owner uses the top
+            // WHITE uses the bonuses built from the bottom army and every other owner uses the top
             // army's. aIsAttacking selects which bonus values are summed.
-            if (aUnit.Owner == Utility.Side.Blue)
+            if (aUnit.Owner == Utility.Side.WHITE)
             {
                 sideBonus = BonusItem.GetBonusSum(mFriendlyBonuses, aIsAttacking);
             }

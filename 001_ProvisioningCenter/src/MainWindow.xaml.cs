@@ -247,15 +247,15 @@ namespace ProvisioningCenter
       this.warProgress.Visibility = Visibility.Visible;
       this.gsel.Visibility = Visibility.Hidden;
 
-      Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SUPPLY, null, null, null, "Troop1", null, Utility.Side.ENEMY);
+      Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.CAVALRY, null, null, null, "Troop1", null, Utility.Side.BLACK);
       this.battleGrid.AddUnit(un, true);
 
       // Add some units to the battle grid
-      un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SUPPLY, null, null, null, "Troop1", null, Utility.Side.FRIENDLY);
+      un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.CAVALRY, null, null, null, "Troop1", null, Utility.Side.WHITE);
       this.battleGrid.AddUnit(un, true);
-      un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SUPPLY, null, null, null, "Troop1", null, Utility.Side.FRIENDLY);
+      un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.CAVALRY, null, null, null, "Troop1", null, Utility.Side.WHITE);
       this.battleGrid.AddUnit(un, true);
-      un = this.CreateEnemyUnit(Utility.Side.FRIENDLY);
+      un = this.CreateEnemyUnit(Utility.Side.WHITE);
       this.battleGrid.AddUnit(un, true);
     } // End of NewGame
 
@@ -383,7 +383,7 @@ namespace ProvisioningCenter
       {
         case 0: return Unit.UnitType.SHIP;
         case 1: return Unit.UnitType.AIR;
-        default: return Unit.UnitType.TROOP;
+        default: return Unit.UnitType.SPY;
       } // End of switch attack
     } // End of GetRandomSpecialist
 
@@ -424,7 +424,7 @@ namespace ProvisioningCenter
 
       specTypeL.Add(Unit.UnitType.AIR);
       specTypeL.Add(Unit.UnitType.SHIP);
-      specTypeL.Add(Unit.UnitType.TROOP);
+      specTypeL.Add(Unit.UnitType.SPY);
 
       // The alternate specialist is always one of the two types that are not the game's main
       // specialist.
@@ -508,7 +508,7 @@ namespace ProvisioningCenter
         new TechItem("Tankc3", "unused", 0),       
         new TechItem("Tankc4", "unused", 0),  
       }; // End of list
-      Utility.Work.CurrentTechL = new TechList(tl);
+      Utility.Work.CurrentTechL = new TechList(tl, -1, "unused");
     } // End of CreateTechList
 
     private void UpdateStartingTechFromEvents(EventList aEvents, int aStartYear)
@@ -533,107 +533,107 @@ namespace ProvisioningCenter
     {
       List<EventItem> el = new List<EventItem>()
       //1 Transport2 trucks S
-      { new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1936, 1, "Trans2", null, 2, "Trucks start appearing"),
+      { new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1936, 1, "Trans2", null, 2, "Trucks start appearing"),
         //2 Artillery1 mortars W
-        new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1936, 2, "Arty1", null, 2, "Mortars start appearing"),    
+        new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1936, 2, "Arty1", null, 2, "Mortars start appearing"),    
         //3 Weapon4 foreign weapons W
-        new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1936, 2, "Weapon4", null, 2, "Foreign weapons start appearing"),
+        new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1936, 2, "Weapon4", null, 2, "Foreign weapons start appearing"),
 			  //4 Troop2 veteran troopsF
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1936, 3, "Troop2", null, 2, "Veteran troops start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1936, 3, "Troop2", null, 2, "Veteran troops start appearing"),
 			  //5 Food0 Food S
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1937, 0, "Food0", null, 2, "Food starts appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1937, 0, "Food0", null, 2, "Food starts appearing"),
 			  //6 tankc1 Armored car; ARM; wedge + rattle + bang F
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1937, 0, "Tankc1", null, 3, "Armored car tech improved"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1937, 0, "Tankc1", null, 3, "Armored car tech improved"),
 			  //7 weapon2 rifles W
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1937, 1, "Weapon2", null, 2, "Rifles start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1937, 1, "Weapon2", null, 2, "Rifles start appearing"),
 			  //8 Artillery4 foreign arty W
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1937, 2, "Arty4", null, 2, "Foreign artillery starts appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1937, 2, "Arty4", null, 2, "Foreign artillery starts appearing"),
 			  //9 Tankc2 light tanks; ARM; ARR F
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1937, 2, "Tankc2", null, 2, "Light tanks start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1937, 2, "Tankc2", null, 2, "Light tanks start appearing"),
 			  //10 Arty1 mortars W
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1938, 0, "Arty1", null, 3, "Mortars tech improved"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1938, 0, "Arty1", null, 3, "Mortars tech improved"),
 			  //11 Troop2 vet troops F
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1938, 1, "Troop2", null, 3, "Veteran troop tech improved"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1938, 1, "Troop2", null, 3, "Veteran troop tech improved"),
 			  //12 Trans4 foreign trans Land
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1938, 1, "Trans4", null, 2, "Foreign transports start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1938, 1, "Trans4", null, 2, "Foreign transports start appearing"),
 			  //13 Tankc4 forign tanks ARM
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1938, 2, "Tankc4", null, 2, "Foreign tanks start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1938, 2, "Tankc4", null, 2, "Foreign tanks start appearing"),
 			  //14 Ammo0 Ammo-S
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1938, 3, "Ammo0", null, 2, "Ammo introduced"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1938, 3, "Ammo0", null, 2, "Ammo introduced"),
 			  //15 Artillery2 fld gun
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1939, 0, "Arty2", null, 2, "Field guns start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1939, 0, "Arty2", null, 2, "Field guns start appearing"),
 			  //16 Transport2 trck
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1939, 1, "Trans2", null, 3, "Truck tech improved"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1939, 1, "Trans2", null, 3, "Truck tech improved"),
 			  //17 Weapon2 rifle
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1939, 2, "Weapon2", null, 3, "Rifle tech improved"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1939, 2, "Weapon2", null, 3, "Rifle tech improved"),
 			  //18 Troop4 forign troops
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1939, 2, "Troop4", null, 2, "Foreign troops start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1939, 2, "Troop4", null, 2, "Foreign troops start appearing"),
 			  //19 weapon3 machine gun
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1939, 3, "Weapon3", null, 2, "Machine guns start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1939, 3, "Weapon3", null, 2, "Machine guns start appearing"),
 			  //20 spy 1 Navy
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1939, 3, "Spy1", null, 3, CommodityItem.ToItemName("Spy1") + " introduced in quantity"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1939, 3, "Spy1", null, 3, CommodityItem.ToItemName("Spy1") + " introduced in quantity"),
 			  //21 spy2 air
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1939, 3, "Spy2", null, 2, CommodityItem.ToItemName("Spy2") + " start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1939, 3, "Spy2", null, 2, CommodityItem.ToItemName("Spy2") + " start appearing"),
 			  //22 ship1 Cruiser; NAV
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1939, 3, "Ship1", null, 3, CommodityItem.ToItemName("Ship1") + " introduced in quantity"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1939, 3, "Ship1", null, 3, CommodityItem.ToItemName("Ship1") + " introduced in quantity"),
 			  //23 ship2 submarine
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1939, 3, "Ship2", null, 2, CommodityItem.ToItemName("Ship2") + " start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1939, 3, "Ship2", null, 2, CommodityItem.ToItemName("Ship2") + " start appearing"),
 			  //24 air1 Fighter; AIR
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1939, 3, "Air1", null, 3, CommodityItem.ToItemName("Air1") + " introduced in quantity"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1939, 3, "Air1", null, 3, CommodityItem.ToItemName("Air1") + " introduced in quantity"),
 			  //25 air2 blr1
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1939, 3, "Air2", null, 2, CommodityItem.ToItemName("Air2") + " start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1939, 3, "Air2", null, 2, CommodityItem.ToItemName("Air2") + " start appearing"),
 			  //26 Artillery2 fild gun; W
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1940, 0, "Arty2", null, 3, "Field guns tech improved"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1940, 0, "Arty2", null, 3, "Field guns tech improved"),
 			  //27 Troop3 elite
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1940, 3, "Troop3", null, 2, "Elite troops start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1940, 3, "Troop3", null, 2, "Elite troops start appearing"),
 			  //28 fuel fuel increcibly improtant; F
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1940, 3, "Fuel0", null, 2, "Fuel starts appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1940, 3, "Fuel0", null, 2, "Fuel starts appearing"),
 			  //29 spy2 air
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1940, 2, "Spy2", null, 3, CommodityItem.ToItemName("Spy2") + " introduced in quantity"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1940, 2, "Spy2", null, 3, CommodityItem.ToItemName("Spy2") + " introduced in quantity"),
 			  //30 spy4 attack transport submarine
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1940, 3, "Spy4", null, 2, CommodityItem.ToItemName("Spy4") + " start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1940, 3, "Spy4", null, 2, CommodityItem.ToItemName("Spy4") + " start appearing"),
 			  //31 ship2 submarine; sea
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1940, 2, "Ship2", null, 3, CommodityItem.ToItemName("Ship2") + " introduced in quantity"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1940, 2, "Ship2", null, 3, CommodityItem.ToItemName("Ship2") + " introduced in quantity"),
 			  //32 ship4 aircraft carrier; sea
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1940, 3, "Ship4", null, 2, CommodityItem.ToItemName("Ship4") + " start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1940, 3, "Ship4", null, 2, CommodityItem.ToItemName("Ship4") + " start appearing"),
 			  //33 air2 blr
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1940, 2, "Air2", null, 3, CommodityItem.ToItemName("Air2") + " introduced in quantity"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1940, 2, "Air2", null, 3, CommodityItem.ToItemName("Air2") + " introduced in quantity"),
 			  //34 air4 stormavik
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1940, 3, "Air4", null, 2, CommodityItem.ToItemName("Air4") + " start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1940, 3, "Air4", null, 2, CommodityItem.ToItemName("Air4") + " start appearing"),
 			  //35 artillery3 long range artillery
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1941, 0, "Arty3", null, 2, "Artillery starts appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1941, 0, "Arty3", null, 2, "Artillery starts appearing"),
 			  //36 troop3 elite: veteran, long range artillery
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1941, 2, "Troop3", null, 3, "Elite troop tech improved"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1941, 2, "Troop3", null, 3, "Elite troop tech improved"),
 			  //37 trans3 half track H
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1941, 2, "Trans3", null, 2, "Halftracks start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1941, 2, "Trans3", null, 2, "Halftracks start appearing"),
 			  //38 tankc2 light armor
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1941, 3, "Tankc2", null, 3, "Light tank tech improved"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1941, 3, "Tankc2", null, 3, "Light tank tech improved"),
 			  //39 spy3 commando
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1941, 3, "Spy3", null, 2, CommodityItem.ToItemName("Spy3") + " start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1941, 3, "Spy3", null, 2, CommodityItem.ToItemName("Spy3") + " start appearing"),
 			  //40 ship3 battleship
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1941, 3, "Ship3", null, 2, CommodityItem.ToItemName("Ship3") + " start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1941, 3, "Ship3", null, 2, CommodityItem.ToItemName("Ship3") + " start appearing"),
 			  //41 air3 bombers
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1941, 3, "Air3", null, 2, CommodityItem.ToItemName("Air3") + " start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1941, 3, "Air3", null, 2, CommodityItem.ToItemName("Air3") + " start appearing"),
 			  //42 tankc3 heavy armor
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1942, 0, "Tankc3", null, 2, "Heavy tank tech introduced"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1942, 0, "Tankc3", null, 2, "Heavy tank tech introduced"),
 			  //43 chaplain
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1942, 3, "Chaplain0", null, 2, "Spiritual needs start appearing"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1942, 3, "Chaplain0", null, 2, "Spiritual needs start appearing"),
 			  //44 spy3 commando
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1942, 2, "Spy3", null, 3, CommodityItem.ToItemName("Spy3") + " introduced in quantity"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1942, 2, "Spy3", null, 3, CommodityItem.ToItemName("Spy3") + " introduced in quantity"),
 			  //45 ship3 battleship
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1942, 2, "Ship3", null, 3, CommodityItem.ToItemName("Ship3") + " introduced in quantity"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1942, 2, "Ship3", null, 3, CommodityItem.ToItemName("Ship3") + " introduced in quantity"),
 			  //46 air3 bombers
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1942, 2, "Air3", null, 3, CommodityItem.ToItemName("Air3") + " introduced in quantity"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1942, 2, "Air3", null, 3, CommodityItem.ToItemName("Air3") + " introduced in quantity"),
 			  //47 trans3 Halftrack
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1943, 1, "Trans3", null, 3, "Halftrack tech improved"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1943, 1, "Trans3", null, 3, "Halftrack tech improved"),
 			  //48 Chaplain
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1943, 3, "Chaplain0", null, 3, "Spiritual needs improved"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1943, 3, "Chaplain0", null, 3, "Spiritual needs improved"),
 			  //49 tankc3 heavy armor
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1944, 3, "Tankc3", null, 3, "Heavy tank tech improved"),
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1944, 3, "Tankc3", null, 3, "Heavy tank tech improved"),
 			  //50 artillery3 long range artillery
-			  new EventItem(EventItem.EType.ADD_PREREQUISITE, Utility.Side.FRIENDLY, false, 1944, 0, "Arty3", null, 3, "Artillery tech improved")
+			  new EventItem(EventItem.EType.UPDATE_TECH, Utility.Side.WHITE, false, 1944, 0, "Arty3", null, 3, "Artillery tech improved")
       };
-      Utility.Work.Events = new EventList(el);
+      Utility.Work.Events = new EventList(el, -1);
     } // End of CreateEvents
     #endregion Upgrade List
     public void UpdateWarProgress(int aFriendlyProgress, int aAllyProgress)
@@ -743,7 +743,7 @@ namespace ProvisioningCenter
 
       // Set up a set of base supplies for either player
       this.DoYearBaseProduction(cl, Utility.Work.CurrentTechL, aStartYear, true, true);
-      PlayerItem human = new PlayerItem(Utility.Side.FRIENDLY, "Human", cl);
+      PlayerItem human = new PlayerItem(Utility.Side.WHITE, "Human", cl);
       Utility.Work.Players.AddItem(human);
       this.mHumanPlayer = Utility.Work.Players[Utility.Work.Players.GetCount() - 1];
     } // End of CreatePlayers
@@ -775,7 +775,7 @@ namespace ProvisioningCenter
         return;
       }
 
-      Utility.BattleResult = Utility.TriState.UNSET;
+      Utility.BattleResult = Utility.TriState.UNDECIDED;
       // If the game is NOT started, do the summer screen
       this.ScreenItemVisibility(true, Visibility.Visible);
       this.battleGrid.SetRoundVisibility(Visibility.Hidden);
@@ -810,7 +810,7 @@ namespace ProvisioningCenter
       // If the continue game is NOT started, do the summer screen
       this.ScreenItemVisibility(true, Visibility.Visible);
       this.battleGrid.SetRoundVisibility(Visibility.Hidden);
-      Utility.BattleResult = Utility.TriState.UNSET;
+      Utility.BattleResult = Utility.TriState.UNDECIDED;
 
       // assert that the board squares are ready to get the unit list back
       if (Utility.Work.mGameOver) {
@@ -849,7 +849,7 @@ namespace ProvisioningCenter
         // gives 4 units (1937 to 1940), and 1936 gives none.
         for (int year = 1937; year < 1945; year++)
           if (year <= Utility.Work.mYear) {
-            Unit un = this.CreateEnemyUnit(Utility.Side.ENEMY);
+            Unit un = this.CreateEnemyUnit(Utility.Side.BLACK);
             this.battleGrid.AddUnit(un, true);
           }
       } // end of game is over?
@@ -878,19 +878,19 @@ namespace ProvisioningCenter
     {
       if (aScenarioName == "Navy") {
         for (int i = 0; i < 2; i++) {
-          Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SEA, null, null, null, "Ship3", null, Utility.Side.FRIENDLY);
+          Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SHIP, null, null, null, "Ship3", null, Utility.Side.WHITE);
           this.battleGrid.AddUnit(un, true);
         }
         for (int i = 0; i < 2; i++) {
-          Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SEA, null, null, null, "Ship2", null, Utility.Side.FRIENDLY);
+          Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SHIP, null, null, null, "Ship2", null, Utility.Side.WHITE);
           this.battleGrid.AddUnit(un, true);
         }
         for (int i = 0; i < 2; i++) {
-          Unit un =Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SEA, null, null, null, "Ship1", null, Utility.Side.FRIENDLY);
+          Unit un =Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SHIP, null, null, null, "Ship1", null, Utility.Side.WHITE);
           this.battleGrid.AddUnit(un, true);
         }
         for (int i = 0; i < 3; i++) {
-          Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.WEAPONS, null, null, null, "Weapon1", null, Utility.Side.ENEMY);
+          Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.JEEPPISTOL, null, null, null, "Weapon1", null, Utility.Side.BLACK);
           this.battleGrid.AddUnit(un, true);
         }
         return;
@@ -898,38 +898,38 @@ namespace ProvisioningCenter
 
       if (aScenarioName == "Air") {
         for (int i = 0; i < 2; i++) {
-          Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.AIR, null, null, null, "Air3", null, Utility.Side.FRIENDLY);
+          Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.AIR, null, null, null, "Air3", null, Utility.Side.WHITE);
           this.battleGrid.AddUnit(un, true);
         }
         for (int i = 0; i < 2; i++) {
-          Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.AIR, null, null, null, "Air2", null, Utility.Side.FRIENDLY);
+          Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.AIR, null, null, null, "Air2", null, Utility.Side.WHITE);
           this.battleGrid.AddUnit(un, true);
         }
         for (int i = 0; i < 2; i++) {
-          Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.AIR, null, null, null, "Air1", null, Utility.Side.FRIENDLY);
+          Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.AIR, null, null, null, "Air1", null, Utility.Side.WHITE);
           this.battleGrid.AddUnit(un, true);
         }
         for (int i = 0; i < 3; i++) {
-          Unit un =Unit.CreateSpecificUnit(UnitRangeItem.UnitType.WEAPONS, null, null, null, "Weapon1", null, Utility.Side.ENEMY);
+          Unit un =Unit.CreateSpecificUnit(UnitRangeItem.UnitType.JEEPPISTOL, null, null, null, "Weapon1", null, Utility.Side.BLACK);
           this.battleGrid.AddUnit(un, true);
         }
         return;
       } // end of air strike
 
       for (int i = 0; i < 2; i++) {
-        Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SPIES, null, null, null, "Spy3", null, Utility.Side.FRIENDLY);
+        Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SPY, null, null, null, "Spy3", null, Utility.Side.WHITE);
         this.battleGrid.AddUnit(un, true);
       }
       for (int i = 0; i < 2; i++) {
-        Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SPIES, null, null, null, "Spy2", null, Utility.Side.FRIENDLY);
+        Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SPY, null, null, null, "Spy2", null, Utility.Side.WHITE);
         this.battleGrid.AddUnit(un, true);
       }
       for (int i = 0; i < 2; i++) {
-        Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SPIES, null, null, null, "Spy1", null, Utility.Side.FRIENDLY);
+        Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SPY, null, null, null, "Spy1", null, Utility.Side.WHITE);
         this.battleGrid.AddUnit(un, true);
       }
       for (int i = 0; i < 3; i++) {
-        Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.WEAPONS, null, null, null, "Weapon1", null, Utility.Side.ENEMY);
+        Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.JEEPPISTOL, null, null, null, "Weapon1", null, Utility.Side.BLACK);
         this.battleGrid.AddUnit(un, true);
       }
       return;
@@ -1364,7 +1364,7 @@ namespace ProvisioningCenter
       Utility.GameEndType aEndType = default(Utility.GameEndType);
 
       // Check if someone won the entire game!
-      if (Utility.Work.Board.IsGameEnding(etL, ref aEndType, ref reason)) {
+      if (Utility.Work.Board.IsGameEnding(etL, out aEndType, out reason)) {
         this.EndOfYearBattle(); // Do battle before you see if they win!
         this.mIgnoreEvents = false;
         return;
@@ -1375,7 +1375,7 @@ namespace ProvisioningCenter
       // Enemy replenishment - Bring in more enemy every 3 squares (one season)
       // Used to be 4 squares, but we weren't good enough
       if ((Utility.Work.mTurn % 3) == 0) {
-        Unit un = this.CreateEnemyUnit(Utility.Side.ENEMY);
+        Unit un = this.CreateEnemyUnit(Utility.Side.BLACK);
         this.battleGrid.AddUnit(un, true);
         this.BringInNewUnit();
       }
@@ -1398,7 +1398,7 @@ namespace ProvisioningCenter
       this.mPreviousSeason = Utility.Work.mSeason;
 
       this.SetProgressGoal(Utility.Work.mYear);
-      this.mHumanPlayer = Utility.Work.Players.GetSide(Utility.Side.FRIENDLY);
+      this.mHumanPlayer = Utility.Work.Players.GetSide(Utility.Side.WHITE);
 
       this.SetSeasonYearLabels();
       Utility.LogTime("MainWindowSupt.EndTurnActions", sTime);
@@ -1455,19 +1455,19 @@ namespace ProvisioningCenter
       string reason = null;
       // After a battle, an ending board finishes the year through GameEnd. A won battle only
       // clears BattleResult.
-      if (Utility.Work.Board.IsGameEnding(etL, ref aEndType, ref reason)) {
+      if (Utility.Work.Board.IsGameEnding(etL, out aEndType, out reason)) {
         this.GameEnd(aEndType, reason);
       } else  // End of main screen processing for the battle
-        if (Utility.BattleResult == Utility.TriState.YES) { // actually won the last battle, not the entire game!
-        Utility.BattleResult = Utility.TriState.UNSET;
+        if (Utility.BattleResult == Utility.TriState.SUCCESS) { // actually won the last battle, not the entire game!
+        Utility.BattleResult = Utility.TriState.UNDECIDED;
       } // end of battle result isn't unset;
     } // End of RestoreMainScreen
 
     public Unit CreateEnemyUnit(Utility.Side aSide)
     {
       CommodityList CurrentList = new CommodityList();
-      Unit.UnitType ut = Unit.UnitType.UNDEFINED;
-      while (ut == Unit.UnitType.UNDEFINED) {
+      Unit.UnitType ut = Unit.UnitType.ANY;
+      while (ut == Unit.UnitType.ANY) {
         CurrentList = new CommodityList();
         ut = this.DetermineNewUnitType(CurrentList, false, aSide);
         // try again if the power isn't there
@@ -1529,7 +1529,7 @@ namespace ProvisioningCenter
       } // end of more resources
 
       Unit un = new Unit(new System.Drawing.Point(0,0), new System.Drawing.Point(0,0), 
-                         ut, Unit.Area.USEIT, CurrentList, aSide);
+                         ut, Unit.Area.LOCAL, CurrentList, aSide);
       return un;
     } // End of CreateEnemyUnit
 
@@ -1545,10 +1545,10 @@ namespace ProvisioningCenter
         return;
 
       // Create a new reinforccement item name and commodity list
-      Unit.UnitType ut = this.DetermineNewUnitType(CurrentL, true, Utility.Side.FRIENDLY);
+      Unit.UnitType ut = this.DetermineNewUnitType(CurrentL, true, Utility.Side.WHITE);
       // The unit position uses 150 pixels per square. The draw code takes its position from the
       // draw coordinates instead.
-      Unit un = new Unit(new System.Drawing.Point(boardC * 150, boardR * 150), new System.Drawing.Point(0, 0), ut, Unit.Area.USEIT, CurrentL, Utility.Side.FRIENDLY);
+      Unit un = new Unit(new System.Drawing.Point(boardC * 150, boardR * 150), new System.Drawing.Point(0, 0), ut, Unit.Area.LOCAL, CurrentL, Utility.Side.WHITE);
       Utility.Work.Board.Squares[boardR][boardC].mUnit = un;
 
       this.ReloadSquares();
@@ -1564,7 +1564,7 @@ namespace ProvisioningCenter
       // While fewer than 10 enemies exist, an enemy can repeat the type of the last enemy. The
       // chance is 5% normally, 30% after two of the same type, and 15% after three (randRepeat 95,
       // 70, 85). This is never done in 1936.
-      if (aSide == Utility.Side.ENEMY && Utility.Work.mEnemies.Count < 10) {
+      if (aSide == Utility.Side.BLACK && Utility.Work.mEnemies.Count < 10) {
         // Still show random enemies of same types!
         Unit.UnitType ut;
         int sameCount = this.GetEnemySameCount(out ut);
@@ -1590,11 +1590,11 @@ namespace ProvisioningCenter
 
     /// <summary>
     /// Counts how many of the last enemies, up to 3, share the type of the newest one. Returns 0
-    /// when there are no enemies, and ut is then UNDEFINED.
+    /// when there are no enemies, and ut is then ANY.
     /// </summary>
     private int GetEnemySameCount(out Unit.UnitType ut)
     {
-      ut = Unit.UnitType.UNDEFINED;
+      ut = Unit.UnitType.ANY;
       Unit lastUnit = (Utility.Work.mEnemies.Count > 0) ? Utility.Work.mEnemies[Utility.Work.mEnemies.Count - 1] : null;
       if (lastUnit == null)
         return 0;
@@ -1666,10 +1666,10 @@ namespace ProvisioningCenter
     /// </summary>
     private string GetStrategicProgress(int aInARow, Utility.GameEndType aEndType, VictoryProgressList aVictoryProgressL)
     {
-      if (aEndType == Utility.GameEndType.ALLIED_IS_SICK)
+      if (aEndType == Utility.GameEndType.WAR_LOST)
         return "Wreckage";
 
-      if (aEndType == Utility.GameEndType.FRIENDLY_IS_WELL) { // enemy
+      if (aEndType == Utility.GameEndType.CAMPAIGN_WON) { // enemy
 
         // First check if we just beat 2 VICTORies!
         int count = aVictoryProgressL.GetCount();
@@ -1696,7 +1696,7 @@ namespace ProvisioningCenter
 
           // Equal wins, but time's out!
           if (Utility.Work.mYear >= 1945) {
-            if (aEndType == Utility.GameEndType.FRIENDLY_IS_WELL)
+            if (aEndType == Utility.GameEndType.CAMPAIGN_WON)
               return (hasAdvantage) ? "Favorable Armistice" : "Harsh Armistice";
             else
               return "DEFEAT";
@@ -1711,7 +1711,7 @@ namespace ProvisioningCenter
       } // end of friendly is well
 
       // Two in a row is a loss, got to figure it out each season!
-      if (aEndType == Utility.GameEndType.DRAW) {
+      if (aEndType == Utility.GameEndType.CAMPAIGN_INCONCLUSIVE) {
 
         int count = aVictoryProgressL.GetCount();
         if (aInARow == 2 && count > 1 &&
@@ -1730,7 +1730,7 @@ namespace ProvisioningCenter
       }
 
       // Final season, draws still win the war
-      if (aEndType == Utility.GameEndType.FRIENDLY_IS_WELL && Utility.Work.mYear >= 1945)
+      if (aEndType == Utility.GameEndType.CAMPAIGN_WON && Utility.Work.mYear >= 1945)
         return "Won the War";
       if (Utility.Work.mYear >= 1945)
         return "DEFEAT";

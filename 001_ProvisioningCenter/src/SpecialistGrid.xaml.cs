@@ -152,7 +152,7 @@ namespace ProvisioningCenter
 
         public void AddUnit(Unit aUnit, bool aAddToGrid)
         {
-            if (aUnit.Owner == Utility.Side.FRIENDLY)
+            if (aUnit.Owner == Utility.Side.WHITE)
             {
                 // The list gets a new Unit built from aUnit, while the grid is given aUnit itself.
                 Utility.Work.mSpecFriendlies.Add(new Unit(aUnit));

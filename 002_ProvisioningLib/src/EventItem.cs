@@ -103,7 +103,7 @@ namespace ProvisioningLib
         }
 
         public EventItem(EType aEType, Utility.Side aESide, bool aCompleted, int aYear, int aSeason, 
-            String aStringArg1, String aStringArg2, int aIntArg2, String aText, String aParentEvent)
+            String aStringArg1, String aStringArg2, int aIntArg2, String aText, String aParentEvent = "")
         {
             Set(aEType, aESide, aCompleted, aYear, aSeason, aStringArg1, aStringArg2, aIntArg2, aText, aParentEvent);
         }

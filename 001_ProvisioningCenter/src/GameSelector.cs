@@ -1,9 +1,0 @@
-using System.Windows.Controls;
-
-namespace ProvisioningCenter
-{
-    // skeleton, to be written
-    public class GameSelector : UserControl
-    {
-    }
-}
