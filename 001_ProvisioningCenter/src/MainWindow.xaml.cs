@@ -355,6 +355,8 @@ namespace ProvisioningCenter
       this.CreatePlayers(aStartYear);
       this.CreateSupplies(aStartYear);
       Utility.Work.VictoryProgressL.Reset();
+      Utility.Work.Gacl = GameAttributeComplexList.BuildGameAttributes();
+      Utility.Work.Gacl.BuildRandomGame(GameAttributeComplexList.GameLevel.MEDIUM);
       // A game started in 1940 gets a recorded 1939 Blitz win, so the streak logic in
       // GetStrategicProgress has a prior year to count.
       if (aStartYear == 1940)

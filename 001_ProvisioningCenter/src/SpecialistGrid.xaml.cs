@@ -98,17 +98,17 @@ namespace ProvisioningCenter
             if (IsExchangeAvailable() == false)
                 return;
 
-            int lFromInx = Utility.Work.mFriendlies.FindIndex(x => x == aFrom);
-            int lToInx = Utility.Work.mFriendlies.FindIndex(x => x == aTo);
+            int lFromInx = Utility.Work.mSpecFriendlies.FindIndex(x => x == aFrom);
+            int lToInx = Utility.Work.mSpecFriendlies.FindIndex(x => x == aTo);
 
             // The swap only happens when both units are in the friendly list. Otherwise the list
             // and the exchange count stay unchanged, but the grid is still redrawn below.
             if ((lFromInx >= 0) && (lToInx >= 0))
             {
-                Unit lTempUnit = Utility.Work.mFriendlies[lFromInx];
+                Unit lTempUnit = Utility.Work.mSpecFriendlies[lFromInx];
 
-                Utility.Work.mFriendlies[lFromInx] = Utility.Work.mFriendlies[lToInx];
-                Utility.Work.mFriendlies[lToInx] = lTempUnit;
+                Utility.Work.mSpecFriendlies[lFromInx] = Utility.Work.mSpecFriendlies[lToInx];
+                Utility.Work.mSpecFriendlies[lToInx] = lTempUnit;
 
                 mExchangesThisRound++;
             }

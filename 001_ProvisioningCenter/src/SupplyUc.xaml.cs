@@ -328,6 +328,8 @@ namespace ProvisioningCenter
 			bt.MouseRightButtonUp += ComBt_MouseRightButtonUp;
 			bt.MouseRightButtonDown += ComBt_MouseRightButtonDown; // replace the item
 			bt.MouseUp += comBt_MouseUp;
+			bt.Drop += expupImg_OnDrop;
+			bt.AllowDrop = true;
 
 			// put the count on a label
 			string cnt = Utility.ExperienceLevel.ToString();

@@ -80,13 +80,13 @@ namespace ProvisioningCenter
         {
             if (aSet)
             {
-                this.Background = mUnselectedBackground;
-                this.Selected = false;
+                this.Background = mSelectedBackground;
+                this.Selected = true;
             }
             else
             {
-                this.Background = mSelectedBackground;
-                this.Selected = true;
+                this.Background = mUnselectedBackground;
+                this.Selected = false;
             }
         }
     }

@@ -464,7 +464,7 @@ namespace ProvisioningLib
             // second pick, the first item stays added.
             if (aCat == null) return;
             supportL.RemoveAt(idx);
-            CommodityItem co = new CommodityItem(mL[0], 3, 3, 1, 2, aCat);
+            CommodityItem co = new CommodityItem(mL[Utility.rnd.Next(mL.Count)], 3, 3, 1, 2, aCat);
             mTheList.Add(co);
             if (numCla > 1)
             {
@@ -475,7 +475,7 @@ namespace ProvisioningLib
                 aCat = CommodityItem.CatFromName(mL[0]);
                 if (aCat == null) return;
                 supportL.RemoveAt(idx);
-                co = new CommodityItem(mL[0], 3, 3, 1, 2, aCat);
+                co = new CommodityItem(mL[Utility.rnd.Next(mL.Count)], 3, 3, 1, 2, aCat);
                 mTheList.Add(co);
             }
         }

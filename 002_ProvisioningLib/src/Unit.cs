@@ -103,10 +103,10 @@ namespace ProvisioningLib
                 basename = (aArea == Area.LOCAL) ? "tank" : "wood";
                 break;
               case Unit.UnitType.INF:
-                basename = (aArea == Area.LOCAL) ? "tank" : "wood";
+                basename = (aArea == Area.LOCAL) ? "inf" : "wood";
                 break;
               case Unit.UnitType.ARTY:
-                basename = (aArea == Area.LOCAL) ? "tank" : "wood";
+                basename = (aArea == Area.LOCAL) ? "arty" : "wood";
                 break;
               case Unit.UnitType.SPY:
                 basename = (aArea == Area.LOCAL) ? "spy" : "wood";
