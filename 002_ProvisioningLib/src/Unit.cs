@@ -497,7 +497,7 @@ namespace ProvisioningLib
         }
 
         /// <summary>
-        /// Support items add nothing. Tank items count their level twice, and Air or Spy items
+        /// Support items add nothing. Tank items count their level twice, and Air, Ship or Spy items
         /// count it three times. For example, a level-2 tank gives 4, a level-2 air item gives 6,
         /// and any other level-2 item gives 2.
         /// </summary>
@@ -509,7 +509,7 @@ namespace ProvisioningLib
                     if (item.Category == "Tank") {
                         strength += item.GetLevel();
                     }
-                    else if (item.Category == "Air" || item.Category == "Air" || item.Category == "Spy") {
+                    else if (item.Category == "Air" || item.Category == "Ship" || item.Category == "Spy") {
                         strength += item.GetLevel() * 2;
                     }
                 }

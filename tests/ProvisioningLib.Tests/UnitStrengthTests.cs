@@ -32,11 +32,12 @@ namespace ProvisioningLib.Tests
         }
 
         [Fact]
-        public void AttackStrengthWeighsTanksDoubleAndAirAndSpiesTriple()
+        public void AttackStrengthWeighsTanksDoubleAndSpecialistsTriple()
         {
             Assert.Equal(2 * 2 + 3 + 0, U(C("Tankc2", 3, 3), C("Weapon3", 3, 3), C("Troop0", 3, 3), C("Ammo0", 1, 1)).GetAttackStrength());
             Assert.Equal(3 * 2, U(C("Air2", 1, 3)).GetAttackStrength());
             Assert.Equal(3 * 3, U(C("Spy3", 1, 3)).GetAttackStrength());
+            Assert.Equal(1 * 3, U(C("Ship1", 1, 3)).GetAttackStrength());
             Assert.Equal(0, U().GetAttackStrength());
         }
 
