@@ -76,17 +76,14 @@ namespace ProvisioningCenter
         public void LoadGaclList(GameAttributeComplexList aGacl)
         {
             attrLb.Items.Clear();
-            if (aGacl != null)
+            foreach (GameAttributeComplexItem gaci in aGacl.TheListValue)
             {
-                foreach (GameAttributeComplexItem gaci in aGacl.TheListValue)
+                foreach (GameAttributeItem gai in gaci.AttributesValue.TheListValue)
                 {
-                    foreach (GameAttributeItem gai in gaci.AttributesValue.TheListValue)
+                    if (gai.IsChosenValue)
                     {
-                        if (gai.IsChosenValue)
-                        {
-                            attrLb.Items.Add(new ListBoxItem() { Content = gai.ShortNameValue, ToolTip = gai.DescriptionValue, FontSize = 24,
-                                Foreground = gai.IsAdvantageValue ? Brushes.DarkGreen : Brushes.DarkRed });
-                        }
+                        attrLb.Items.Add(new ListBoxItem() { Content = gai.ShortNameValue, ToolTip = gai.DescriptionValue, FontSize = 24,
+                            Foreground = gai.IsAdvantageValue ? Brushes.DarkGreen : Brushes.DarkRed });
                     }
                 }
             }
