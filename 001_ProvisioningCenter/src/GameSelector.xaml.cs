@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using WpfGameLib;
 
 namespace ProvisioningCenter
 {
@@ -24,7 +25,7 @@ namespace ProvisioningCenter
 
         private void scenarioBtn_Click(object sender, RoutedEventArgs e)
         {
-            mGameAction?.Invoke(((Button)sender).Tag);
+            WglUtility.Arg1ExceptionLogging(mGameAction, ((Button)sender).Tag, "scenarioBtn_Click", "game start");
         } // End of scenarioBtn_Click
     }
 }
