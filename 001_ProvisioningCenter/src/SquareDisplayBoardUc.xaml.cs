@@ -95,12 +95,13 @@ namespace ProvisioningCenter
     }
 
     /// <summary>
-    /// Squares aHeight pixels high and twice as wide, the shape of the unit images (600 x 300)
-    /// and of MainWindow's Init call (pixSize * 2, pixSize).
+    /// The zoom's square height. MainWindow draws every square at the size it last gave to
+    /// SetSquareSize(aWidth, aHeight), so the squares keep that size for the mouse and only the
+    /// visible squares are counted again.
     /// </summary>
     public void SetSquareSize(int aHeight)
     {
-      this.SetSquareSize(aHeight * 2, aHeight);
+      this.SetNumberVisibleRowsCols();
     }
 
     public void SetSquareSize(int aWidth, int aHeight)
