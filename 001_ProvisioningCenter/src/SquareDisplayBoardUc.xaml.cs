@@ -95,13 +95,11 @@ namespace ProvisioningCenter
     }
 
     /// <summary>
-    /// The zoom's square height. MainWindow draws every square at the size it last gave to
-    /// SetSquareSize(aWidth, aHeight), so the squares keep that size for the mouse and only the
-    /// visible squares are counted again.
+    /// The zoom's square height. Changes nothing: MainWindow draws every square at the size it
+    /// last gave to SetSquareSize(aWidth, aHeight), so the squares keep that size for the mouse.
     /// </summary>
     public void SetSquareSize(int aHeight)
     {
-      this.SetNumberVisibleRowsCols();
     }
 
     public void SetSquareSize(int aWidth, int aHeight)
