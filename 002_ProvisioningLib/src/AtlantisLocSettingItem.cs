@@ -346,7 +346,7 @@ namespace ProvisioningLib
             {
                 // An existing file is overwritten. A relative name resolves against the current
                 // working directory.
-                StreamWriter sw = new StreamWriter(fileName);
+                using StreamWriter sw = new StreamWriter(fileName);
 
                 sw.Write(ToXML());
 
@@ -371,7 +371,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamReader sr = new StreamReader(fileName);
+                using StreamReader sr = new StreamReader(fileName);
 
                 string s = sr.ReadToEnd();
                 

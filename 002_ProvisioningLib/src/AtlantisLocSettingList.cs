@@ -548,7 +548,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamWriter sw = new StreamWriter(fileName);
+                using StreamWriter sw = new StreamWriter(fileName);
 
                 sw.Write(ToXML());
 
@@ -572,7 +572,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamReader sr = new StreamReader(fileName);
+                using StreamReader sr = new StreamReader(fileName);
 
                 string s = sr.ReadToEnd();
                 

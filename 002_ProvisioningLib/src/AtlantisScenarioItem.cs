@@ -287,7 +287,7 @@ namespace ProvisioningLib
     {
       try
       {
-        System.IO.StreamWriter file = new System.IO.StreamWriter(fileName);
+        using System.IO.StreamWriter file = new System.IO.StreamWriter(fileName);
         file.Write(ToXML());
         file.Close();
       }
@@ -308,7 +308,7 @@ namespace ProvisioningLib
     {
       try
       {
-        System.IO.StreamReader file = new System.IO.StreamReader(fileName);
+        using System.IO.StreamReader file = new System.IO.StreamReader(fileName);
         string data = file.ReadToEnd();
         file.Close();
 

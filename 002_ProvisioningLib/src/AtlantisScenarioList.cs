@@ -378,7 +378,7 @@ namespace ProvisioningLib
     {
       try
       {
-        System.IO.StreamWriter file = new System.IO.StreamWriter(fileName);
+        using System.IO.StreamWriter file = new System.IO.StreamWriter(fileName);
         file.Write(ToXML());
         file.Close();
       }
@@ -399,7 +399,7 @@ namespace ProvisioningLib
     {
       try
       {
-        System.IO.StreamReader file = new System.IO.StreamReader(fileName);
+        using System.IO.StreamReader file = new System.IO.StreamReader(fileName);
         string data = file.ReadToEnd();
         file.Close();
 

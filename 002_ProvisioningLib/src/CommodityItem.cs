@@ -417,7 +417,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamWriter writer = new StreamWriter(fileName);
+                using StreamWriter writer = new StreamWriter(fileName);
 
                 writer.Write(this.ToXML());
                 writer.Close();
@@ -435,7 +435,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamReader reader = new StreamReader(fileName);
+                using StreamReader reader = new StreamReader(fileName);
                 string thingsRead = reader.ReadToEnd();
                 reader.Close();
 

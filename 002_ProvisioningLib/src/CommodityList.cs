@@ -307,7 +307,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamWriter streamWriter = new StreamWriter(fileName);
+                using StreamWriter streamWriter = new StreamWriter(fileName);
                 streamWriter.Write(ToXML());
                 streamWriter.Close();
             }
@@ -326,7 +326,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamReader streamReader = new StreamReader(fileName);
+                using StreamReader streamReader = new StreamReader(fileName);
                 String line = streamReader.ReadToEnd();
                 streamReader.Close();
                 CommodityList fi2 = FromXML(line);

@@ -247,7 +247,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamWriter streamWriter = new StreamWriter(fileName);
+                using StreamWriter streamWriter = new StreamWriter(fileName);
                 streamWriter.Write(ToXML());
                 streamWriter.Close();
             }
@@ -266,7 +266,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamReader streamReader = new StreamReader(fileName);
+                using StreamReader streamReader = new StreamReader(fileName);
                 String line = streamReader.ReadToEnd();
                 streamReader.Close();
                 EventItem fi2 = FromXML(line);

@@ -458,7 +458,7 @@ namespace ProvisioningLib
         {
             try
             {
-                var sw = new StreamWriter(fileName);
+                using var sw = new StreamWriter(fileName);
                 sw.Write(ToXML());
                 sw.Close();
             }
@@ -475,7 +475,7 @@ namespace ProvisioningLib
             try
             {
                 // The file is read in full before anything is replaced.
-                var sr = new StreamReader(fileName);
+                using var sr = new StreamReader(fileName);
                 string xml = sr.ReadToEnd();
                 sr.Close();
 

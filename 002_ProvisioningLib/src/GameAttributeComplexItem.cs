@@ -328,7 +328,7 @@ namespace ProvisioningLib
         {
             try
             {
-                var sw = new StreamWriter(fileName);
+                using var sw = new StreamWriter(fileName);
                 sw.Write(ToXML());
                 sw.Close();
             }
@@ -344,7 +344,7 @@ namespace ProvisioningLib
         {
             try
             {
-                var sr = new StreamReader(fileName);
+                using var sr = new StreamReader(fileName);
                 string xml = sr.ReadToEnd();
                 sr.Close();
 

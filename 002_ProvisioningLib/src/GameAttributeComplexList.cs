@@ -636,7 +636,7 @@ namespace ProvisioningLib
             {
                 // Overwrites an existing file. Any failure, including one from ToXML, is logged at
                 // Info and returns false.
-                StreamWriter objStreamWriter = new StreamWriter(fileName);
+                using StreamWriter objStreamWriter = new StreamWriter(fileName);
                 objStreamWriter.Write(this.ToXML());
                 objStreamWriter.Close();
             }
@@ -656,7 +656,7 @@ namespace ProvisioningLib
                 // The current contents change only if reading and parsing succeed, because Set
                 // runs last. An empty file makes FromXML return null, Set throw, and this method
                 // return false.
-                StreamReader objStreamReader = new StreamReader(fileName);
+                using StreamReader objStreamReader = new StreamReader(fileName);
                 szFromTheFile = objStreamReader.ReadToEnd();
                 objStreamReader.Close();
                 GameAttributeComplexList newItem = this.FromXML(szFromTheFile);

@@ -99,7 +99,7 @@ namespace ProvisioningLib
 			// reported as false, never thrown.
 			try
 			{
-				StreamWriter sw = new System.IO.StreamWriter(fileName);
+				using StreamWriter sw = new System.IO.StreamWriter(fileName);
                 sw.Write(ToXML());
 				sw.Close();
 			}
@@ -121,7 +121,7 @@ namespace ProvisioningLib
 			// caught, the method returns false, and this item keeps its old values.
 			try
 			{
-				System.IO.StreamReader sr = new System.IO.StreamReader(fileName);
+				using System.IO.StreamReader sr = new System.IO.StreamReader(fileName);
 				string inStrg = sr.ReadToEnd();
 				sr.Close();
 				// Although this is probably heresy, I am going through an intermediate object to do a read

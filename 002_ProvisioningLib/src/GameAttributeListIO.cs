@@ -133,7 +133,7 @@ namespace ProvisioningLib
 			// give false.
 			try
 			{
-				StreamWriter sw = new System.IO.StreamWriter(fileName);
+				using StreamWriter sw = new System.IO.StreamWriter(fileName);
 				sw.Write(ToXML());
 				sw.Close();
 			}
@@ -155,7 +155,7 @@ namespace ProvisioningLib
 			{
 				// An empty file makes FromXML return null, and Set then throws. That exception is
 				// caught, false is returned, and this list keeps its items.
-				System.IO.StreamReader sr = new System.IO.StreamReader(fileName);
+				using System.IO.StreamReader sr = new System.IO.StreamReader(fileName);
 				string inStrg = sr.ReadToEnd();
 				sr.Close();
 				// Although this is probably heresy, I am going through an intermediate object to do a read

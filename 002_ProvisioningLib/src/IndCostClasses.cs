@@ -215,7 +215,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamWriter wr = new StreamWriter(fileName);
+                using StreamWriter wr = new StreamWriter(fileName);
                 wr.Write(this.ToXML());
                 wr.Close();
             }
@@ -230,7 +230,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamReader re = new StreamReader(fileName);
+                using StreamReader re = new StreamReader(fileName);
                 string input = re.ReadToEnd();
                 re.Close();
                 IndCostItem correct = this.FromXML(input);
@@ -742,7 +742,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamWriter wr = new StreamWriter(fileName);
+                using StreamWriter wr = new StreamWriter(fileName);
                 wr.Write(this.ToXML());
                 wr.Close();
             }
@@ -757,7 +757,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamReader re = new StreamReader(fileName);
+                using StreamReader re = new StreamReader(fileName);
                 string input = re.ReadToEnd();
                 re.Close();
                 IndCostList correct = this.FromXML(input);

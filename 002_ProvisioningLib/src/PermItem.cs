@@ -168,7 +168,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamWriter sw = new StreamWriter(fileName);
+                using StreamWriter sw = new StreamWriter(fileName);
                 sw.Write(this.ToXML());
                 sw.Close();
             }
@@ -188,7 +188,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamReader sr = new StreamReader(fileName);
+                using StreamReader sr = new StreamReader(fileName);
                 string xml = sr.ReadToEnd();
                 sr.Close();
                 PermItem newInfo = FromXML(xml);

@@ -310,7 +310,7 @@ namespace ProvisioningLib
     {
       try
       {
-        StreamWriter sw = new StreamWriter(fileName);
+        using StreamWriter sw = new StreamWriter(fileName);
         sw.Write(this.ToXML());
         sw.Close();
       }
@@ -327,7 +327,7 @@ namespace ProvisioningLib
     {
       try
       {
-        StreamReader sr = new StreamReader(fileName);
+        using StreamReader sr = new StreamReader(fileName);
         string tmp = sr.ReadToEnd();
         sr.Close();
 

@@ -191,7 +191,7 @@ namespace ProvisioningLib
     {
       try
       {
-        StreamWriter sw = new StreamWriter(fileName);
+        using StreamWriter sw = new StreamWriter(fileName);
         sw.Write(this.ToXML());
         sw.Close();
       }
@@ -208,7 +208,7 @@ namespace ProvisioningLib
     {
       try
       {
-        StreamReader sr = new StreamReader(fileName);
+        using StreamReader sr = new StreamReader(fileName);
         string tmp = sr.ReadToEnd();
         sr.Close();
 

@@ -449,7 +449,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamWriter sw = new StreamWriter(fileName);
+                using StreamWriter sw = new StreamWriter(fileName);
                 sw.Write(ToXML());
                 sw.Close();
             }
@@ -467,7 +467,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamReader sr = new StreamReader(fileName);
+                using StreamReader sr = new StreamReader(fileName);
                 string strxml = sr.ReadToEnd();
                 sr.Close();
 

@@ -332,7 +332,7 @@ namespace ProvisioningLib
       {
         // Any exception from opening the file or from ToXML is logged at Info and reported as
         // false, not thrown.
-        StreamWriter lWriter = new StreamWriter(fileName);
+        using StreamWriter lWriter = new StreamWriter(fileName);
         lWriter.Write(ToXML());
         lWriter.Close();
       }
@@ -348,7 +348,7 @@ namespace ProvisioningLib
     {
       try
       {
-        StreamReader lReader = new StreamReader(fileName);
+        using StreamReader lReader = new StreamReader(fileName);
         string lstr = lReader.ReadToEnd();
         lReader.Close();
 
@@ -946,7 +946,7 @@ namespace ProvisioningLib
     {
       try
       {
-        StreamWriter lWriter = new StreamWriter(fileName);
+        using StreamWriter lWriter = new StreamWriter(fileName);
         lWriter.Write(ToXML());
         lWriter.Close();
       }
@@ -962,7 +962,7 @@ namespace ProvisioningLib
     {
       try
       {
-        StreamReader lReader = new StreamReader(fileName);
+        using StreamReader lReader = new StreamReader(fileName);
         string lstr = lReader.ReadToEnd();
         lReader.Close();
 

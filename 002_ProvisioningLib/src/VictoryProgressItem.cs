@@ -305,9 +305,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamWriter    myWriter;
-
-                myWriter = new StreamWriter(
+                using StreamWriter myWriter = new StreamWriter(
                     fileName                        
                     );
                 myWriter.Write(ToXML());
@@ -330,11 +328,10 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamReader        myReader;
                 string              xData;
                 VictoryProgressItem    zItem;
 
-                myReader = new StreamReader(
+                using StreamReader myReader = new StreamReader(
                     fileName
                     );
                 xData = myReader.ReadToEnd();

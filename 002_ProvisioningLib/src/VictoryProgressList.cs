@@ -377,7 +377,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamWriter sw = new StreamWriter(fileName);
+                using StreamWriter sw = new StreamWriter(fileName);
                 sw.Write(ToXML());
                 sw.Close();
             }
@@ -396,7 +396,7 @@ namespace ProvisioningLib
         {
             try
             {
-                StreamReader sr = new StreamReader(fileName);
+                using StreamReader sr = new StreamReader(fileName);
                 string tmpXml = sr.ReadToEnd();
                 sr.Close();
 

@@ -238,9 +238,8 @@ namespace ProvisioningLib
     {
       try
       {
-        // If ToXML throws, the writer is never closed and the file may be left empty or partial;
-        // the caller only sees false.
-        var sw = new StreamWriter(fileName);
+        // If ToXML throws, the file may be left empty or partial; the caller only sees false.
+        using var sw = new StreamWriter(fileName);
         sw.Write(ToXML());
         sw.Close();
       }
@@ -258,7 +257,7 @@ namespace ProvisioningLib
     {
       try
       {
-        var sr = new StreamReader(fileName);
+        using var sr = new StreamReader(fileName);
         var xml = sr.ReadToEnd();
         sr.Close();
         // An exception from parsing, or from Set on a null result, is caught below, so ReadFile
