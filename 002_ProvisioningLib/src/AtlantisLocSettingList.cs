@@ -170,10 +170,11 @@ namespace ProvisioningLib
         /// <param name="aFrom">This instance will have its values copied into this class.</param>
         public void Set(AtlantisLocSettingList aFrom)
         {
-            // mTheList is replaced before aFrom is read. A null aFrom therefore throws only after
-            // this list has already been emptied, while the other three fields keep their values.
+            // aFrom is read before mTheList is replaced, so a null aFrom throws before any field
+            // changes.
+            List<AtlantisLocSettingItem> lFromList = aFrom.mTheList;
             mTheList = new List<AtlantisLocSettingItem>();
-            foreach(AtlantisLocSettingItem item in aFrom.mTheList)
+            foreach(AtlantisLocSettingItem item in lFromList)
             {
                 mTheList.Add(new AtlantisLocSettingItem(item));
             }
@@ -578,7 +579,7 @@ namespace ProvisioningLib
                 
                 sr.Close();
 
-                // An empty file gives null. Set(null) then empties this list before throwing, and
+                // An empty file gives null. Set(null) then throws before this list changes, and
                 // ReadFile returns false.
                 AtlantisLocSettingList item = FromXML(s);
 

@@ -89,8 +89,9 @@ namespace ProvisioningLib
         }
         public void Set(CommodityList aFrom)
         {
+            List<CommodityItem> lFromList = aFrom.mTheList;
             mTheList = new List<CommodityItem>();
-            foreach (CommodityItem item in aFrom.mTheList) mTheList.Add(new CommodityItem(item));
+            foreach (CommodityItem item in lFromList) mTheList.Add(new CommodityItem(item));
             mCurIdx = aFrom.mCurIdx;
         }
         public void AddItem(CommodityItem item)
@@ -107,7 +108,7 @@ namespace ProvisioningLib
 
         public CommodityItem GetItem(int idx)
         {
-            if (idx >= mTheList.Count) return null;
+            if (idx < 0 || idx >= mTheList.Count) return null;
             return mTheList[idx];
         }
         public bool RemoveAt(int aIdx)
@@ -119,8 +120,7 @@ namespace ProvisioningLib
         public bool Remove(CommodityItem aItem)
         {
             if (aItem == null) { return false; }
-            mTheList.Remove(aItem);
-            return true;
+            return mTheList.Remove(aItem);
         }
         /// <summary>
         /// Lets foreach run over a CommodityList directly. It yields the items in list order as

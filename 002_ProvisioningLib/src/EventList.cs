@@ -149,7 +149,7 @@ namespace ProvisioningLib
 
         public EventItem GetItem(int idx)
         {
-            if (idx >= mTheList.Count)
+            if (idx < 0 || idx >= mTheList.Count)
                 return null;
             return mTheList[idx];
         }

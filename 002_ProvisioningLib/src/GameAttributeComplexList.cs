@@ -176,8 +176,9 @@ namespace ProvisioningLib
 		/// </summary>
 		public void Set(GameAttributeComplexList aFrom)
 		{
+			List<GameAttributeComplexItem> lFromList = aFrom.mTheList;
 			this.mTheList = new List<GameAttributeComplexItem>();
-			foreach (GameAttributeComplexItem gac in aFrom.mTheList)
+			foreach (GameAttributeComplexItem gac in lFromList)
 			{
 				this.mTheList.Add(new GameAttributeComplexItem(gac));
 			}

@@ -106,8 +106,9 @@ namespace ProvisioningLib
         }
         public void Set(GameAttributeList aFrom)
         {
+            List<GameAttributeItem> lFromList = aFrom.mTheList;
             mTheList = new List<GameAttributeItem>();
-            foreach (GameAttributeItem fi in aFrom.mTheList)
+            foreach (GameAttributeItem fi in lFromList)
             {
                 mTheList.Add(new GameAttributeItem(fi));
             }

@@ -439,8 +439,9 @@ namespace ProvisioningLib
         }
         public void Set(IndCostList aFrom)
         {
+            System.Collections.Generic.List<IndCostItem> lFromList = aFrom.mTheList;
             mTheList = new System.Collections.Generic.List<IndCostItem>();
-            foreach (IndCostItem list in aFrom.mTheList)
+            foreach (IndCostItem list in lFromList)
             {
                 mTheList.Add(new IndCostItem(list));
             }
@@ -761,10 +762,8 @@ namespace ProvisioningLib
                 string input = re.ReadToEnd();
                 re.Close();
                 IndCostList correct = this.FromXML(input);
-                // Set replaces this list before it reads aFrom.mTheList. So when the file is
-                // empty, FromXML returns null and Set throws, and this method returns false with
-                // the entries already cleared while CurIdxValue and HeaderValue keep their old
-                // values.
+                // When the file is empty, FromXML returns null and Set throws before this list
+                // changes, and this method returns false.
                 this.Set(correct);
             }
             catch (Exception ex)

@@ -90,8 +90,9 @@ namespace ProvisioningLib
 
     public void Set(PlayerList aFrom)
     {
+      List<PlayerItem> lFromList = aFrom.mTheList;
       mTheList = new List<PlayerItem>();
-      foreach (PlayerItem ti in aFrom.mTheList)
+      foreach (PlayerItem ti in lFromList)
       {
         mTheList.Add(new PlayerItem(ti));
       }

@@ -148,8 +148,9 @@ namespace ProvisioningLib
         public void Set(TechList aFrom)
         {
             // aFrom must not be null. Items are cloned as in the other Set.
+            List<TechItem> lFromList = aFrom.mTheList;
             mTheList = new List<TechItem>();
-			foreach (TechItem item in aFrom.mTheList)
+			foreach (TechItem item in lFromList)
 			{
 				mTheList.Add(new TechItem(item));
 			}

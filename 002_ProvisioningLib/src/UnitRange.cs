@@ -625,8 +625,9 @@ namespace ProvisioningLib
     public void Set(UnitRangeList aFrom)
     {
       // Requires an explicit copy of each UnitRangeItem to not over-use pointers
+      List<UnitRangeItem> lFromList = aFrom.mTheList;
       mTheList = new List<UnitRangeItem>();
-      foreach (UnitRangeItem lntr in aFrom.mTheList)
+      foreach (UnitRangeItem lntr in lFromList)
       {
         mTheList.Add(new UnitRangeItem(lntr));
       }
@@ -650,7 +651,7 @@ namespace ProvisioningLib
 
     public UnitRangeItem GetItem(int idx)
     {
-      if (idx >= mTheList.Count)
+      if ((idx < 0) || (idx >= mTheList.Count))
       {
         return null;
       }

@@ -105,8 +105,9 @@ namespace ProvisioningLib
         /// </summary>
         public void Set(VictoryProgressList aFrom)
         {
+            List<VictoryProgressItem> lFromList = aFrom.mTheList;
             mTheList = new List<VictoryProgressItem>();
-            foreach (VictoryProgressItem anItem in aFrom.mTheList)
+            foreach (VictoryProgressItem anItem in lFromList)
             {
                 mTheList.Add(new VictoryProgressItem(anItem));
             }
