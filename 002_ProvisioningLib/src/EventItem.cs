@@ -424,8 +424,9 @@ namespace ProvisioningLib
                     break;
 
                 case EventItem.EType.ADD_FACTORY:
-                    // Looks the commodity up on the WHITE side by StringArg1.
-                    ci = Utility.Work.Players.GetSide(Utility.Side.WHITE).CommoditiesValue.GetName(mStringArg1);
+                    // Looks the commodity up by StringArg1 on the event's side; a side with no
+                    // player has no commodity.
+                    ci = Utility.Work.Players.GetSide(mESide)?.CommoditiesValue.GetName(mStringArg1);
                     if (ci == null)
                     {
                         aSummaryMsgs.Add(new ResultLine(TextValue + " - no " + mStringArg1, badColor, ResultBox.CenterState.Start));

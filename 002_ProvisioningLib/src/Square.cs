@@ -104,13 +104,22 @@ namespace ProvisioningLib
 
 		public Rectangle GetSquareImage(int pixSize, string aTypeImgName, out double aOpacity)
         {
-            // Needs a unit on the square; unlike the instance GetImageRelPath, this does not check
-            // for null.
+            // An empty square has no image, as in the instance GetImageRelPath.
+            aOpacity = 1;
+            if (mUnit == null)
+            {
+                return null;
+            }
             return (GetSquareImage(mUnit.MapArea, mUnit.UType, pixSize, aTypeImgName, out aOpacity));
         }
 
         public BitmapImage GetSquareBitmap(int pixSize, string aTypeImgName, out double aOpacity)
         {
+            aOpacity = 1;
+            if (mUnit == null)
+            {
+                return null;
+            }
             return (GetSquareBitmap(mUnit.MapArea, mUnit.UType, pixSize, aTypeImgName, out aOpacity));
         }
 
