@@ -670,9 +670,8 @@ namespace ProvisioningCenter
 
       List<TechItem> tl = aTechL.GetAllIntroOrProd(null);
       int j = Utility.rnd.Next(tl.Count);
-      // The random index comes from the intro/production subset, but it is looked up in the full
-      // tech list aTechL.
-      ci = aComL.GetName(aTechL[j].NameValue);
+      // The random index comes from the intro/production subset and is looked up in it.
+      ci = aComL.GetName(tl[j].NameValue);
       if (ci != null && // can only destroy what you have!
          ci.AmountValue > 0) {
         ci.AmountValue -= 10 + yearBonus;
@@ -683,7 +682,7 @@ namespace ProvisioningCenter
       // Replace the lost items with new items
       for (int i = 0; i < 3; i++) {
         j = Utility.rnd.Next(tl.Count);
-        ci = aComL.GetName(aTechL[j].NameValue);
+        ci = aComL.GetName(tl[j].NameValue);
         if (ci != null)
           ci.AmountValue += 8 + yearBonus;
       } // end of replacing the maximum number of items
