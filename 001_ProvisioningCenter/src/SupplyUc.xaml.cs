@@ -100,6 +100,9 @@ namespace ProvisioningCenter
 				RemoveUnallowedSpecialists(chosen, Utility.Work.mScenarioName);
 			}
 
+			// Names that the list cannot resolve are dropped, as FillChoices does.
+			chosen.RemoveAll(x => aList.GetName(x) == null);
+
 			if (chosen.Count < 1)
 			{
 				ChoiceL.RemoveAt(aIdx);
@@ -107,7 +110,6 @@ namespace ProvisioningCenter
 			else
 			{
 				int rnd = 0;
-				// If GetName finds no match, the slot is set to null.
 				CommodityItem ci = aList.GetName(chosen[rnd]);
 				ChoiceL[aIdx] = ci;
 			}
