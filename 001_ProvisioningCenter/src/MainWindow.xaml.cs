@@ -1320,6 +1320,11 @@ namespace ProvisioningCenter
         this.mIgnoreEvents = false;
         return;
       }
+      // An empty square has no unit to take off.
+      if (sq.mUnit == null) {
+        this.mIgnoreEvents = false;
+        return;
+      }
 
       int gain;
       int loss = sq.mUnit.UnitGain(out gain);
