@@ -64,8 +64,7 @@ namespace ProvisioningCenter {
                     names.Add(prod.NameValue);
                 }
             }
-            // Sorting makes tile order, and therefore which names are reached before the break,
-            // independent of list order.
+            // Sorting makes tile order independent of list order.
             names.Sort();
 
             // Clearing drops the fac1 and fac2 tiles declared in the XAML as well as any tiles
@@ -120,19 +119,19 @@ namespace ProvisioningCenter {
                 Grid.SetRow(puc, row);
                 Grid.SetColumn(puc, col);
 
-                // When a name has a location entry, row and col are overwritten at the top of the
-                // next pass, so this advance and the wrap below only matter for the break test.
+                // Row and col are overwritten at the top of the next pass, so this advance and the
+                // wrap below never move a tile.
                 col++;
 
                 if (col >= maxCols)
                 {
                     col = 0;
                     row++;
-                    // Stops adding tiles once the counter passes the last of the 4 rows; this can
-                    // happen even while names remain unplaced.
+                    // Past the last of the 4 rows the counter wraps to the first row, so a tile in
+                    // the last cell does not stop the names after it from getting their tiles.
                     if (row >= maxRows)
                     {
-                        break;
+                        row = 0;
                     }
                 }
             }
