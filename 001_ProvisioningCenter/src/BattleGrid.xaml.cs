@@ -364,7 +364,7 @@ namespace ProvisioningCenter
             SwapFriendlyUnits(mToSave, mFromSave, true);
             undoBtn.Visibility = Visibility.Hidden;
             // even if you undo the exchange, you will not get another chance.
-            mExchangesThisRound = 0;
+            mExchangesThisRound = 1;
         }
         // GROUND is a display only phase, all Fight calcs are in DEFENCE_CENTER, including the much simpler Salvo and Normal Battles
         private void DoCombatRound()
