@@ -2069,9 +2069,9 @@ namespace ProvisioningCenter
 
     private void SetPixelsPerBoardRowCol()
     {
-      // Leaves 80 pixels for margins. Both row and column sizes are divided by NumCols.
+      // Leaves 80 pixels for margins. The width is divided by NumCols and the height by NumRows.
       this.PixelsPerBoardColumn = (int)((this.map1.ActualWidth - 80.0) / this.map1.NumCols);
-      this.PixelsPerBoardRow = (int)((this.map1.ActualHeight - 80.0) / this.map1.NumCols);
+      this.PixelsPerBoardRow = (int)((this.map1.ActualHeight - 80.0) / this.map1.NumRows);
     } // End of SetPixelsPerBoardRowCol
 
 
