@@ -216,16 +216,16 @@ namespace ProvisioningLib
                     // Main items put their icon in column 1 and their pips from column 2. Support
                     // items use column 10 and pips from column 11, so the two kinds sit side by
                     // side.
-                    int upperRow = 2;
+                    int firstPipCol = 2;
                     if (ci.IsSupportItem()) {
                         gainMinusLeadersUsed.Add(ci.NameValue);
                         usedList = gainMinusLeadersUsed;
-                        upperRow = 11;
+                        firstPipCol = 11;
                     } else {
                         gainLeadersUsed.Add(ci.NameValue);
                     }
                     grid.Children.Add(rect);
-                    Grid.SetColumn(rect, upperRow - 1);
+                    Grid.SetColumn(rect, firstPipCol - 1);
                     Grid.SetColumnSpan(rect, 1);
                     // The row is the count after this item was added, so the first item of each
                     // kind lands in row 1, below the header. Only six items of a kind fit in the
@@ -247,7 +247,7 @@ namespace ProvisioningLib
                         if (i2 != null) {
                             Rectangle rect2 = RectCanvas.CreateImageRectangle(i2, "fillrt_" + (i * 20).ToString() + j.ToString(), "fillrt_" + (i * 20).ToString() + j.ToString());
                             grid.Children.Add(rect2);
-                            Grid.SetColumn(rect2, upperRow + j);
+                            Grid.SetColumn(rect2, firstPipCol + j);
                             Grid.SetColumnSpan(rect2, 1);
                             Grid.SetRow(rect2, usedList.Count);
                             Grid.SetRowSpan(rect2, 1);
