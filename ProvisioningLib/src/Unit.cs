@@ -160,38 +160,38 @@ namespace ProvisioningLib
             vbGrid.ViewportUnits = BrushMappingMode.Absolute;
             vbGrid.TileMode = TileMode.None;
 
-            string uType;
+            string imageRelPath;
             switch (this.UType) {
               case Unit.UnitType.ANY:
-                uType = @"Images\any1_300.png";
+                imageRelPath = @"Images\any1_300.png";
                 break;
               case Unit.UnitType.AIR:
-                uType = @"Images\air1_300.png";
+                imageRelPath = @"Images\air1_300.png";
                 break;
               case Unit.UnitType.ARTY:
-                uType = @"Images\arty1_300.png";
+                imageRelPath = @"Images\arty1_300.png";
                 break;
               case Unit.UnitType.RECON:
-                uType = @"Images\recon1_300.png";
+                imageRelPath = @"Images\recon1_300.png";
                 break;
               case Unit.UnitType.TANK:
-                uType = @"Images\tank1_300.png";
+                imageRelPath = @"Images\tank1_300.png";
                 break;
               case Unit.UnitType.SPY:
-                uType = @"Images\spy1_300.png";
+                imageRelPath = @"Images\spy1_300.png";
                 break;
               case Unit.UnitType.SHIP:
-                uType = @"Images\ship1_300.png";
+                imageRelPath = @"Images\ship1_300.png";
                 break;
               default:
-                uType = @"Images\inf1_300.png";
+                imageRelPath = @"Images\inf1_300.png";
                 break;
             }
 
             // Added first so that it sits under every later child, since a WPF grid draws its
             // children in the order they were added. It spans all rows and columns as the card
             // background.
-            Rectangle backgroundRect = RectCanvas.CreateImageRectangle(new BitmapImage(new Uri(@"pack://application:,,,/" + uType)), "basert", "basert");
+            Rectangle backgroundRect = RectCanvas.CreateImageRectangle(new BitmapImage(new Uri(@"pack://application:,,,/" + imageRelPath)), "basert", "basert");
             grid.Children.Add(backgroundRect);
             Grid.SetColumn(backgroundRect, 0);
             Grid.SetColumnSpan(backgroundRect, widths.Count);
