@@ -240,9 +240,9 @@ namespace ProvisioningLib
                         if (j < ci.AmountValue) {
                             // The key joins i*20 and j as text rather than adding them, so each
                             // item and pip pair gets its own key.
-                            i2 = CommodityItem.GetSquareBitmap("Filled", 40, "fill_" + (i * 20).ToString() + j.ToString(), out size, false, false);
+                            i2 = CommodityItem.GetSquareBitmap(CommodityItem.COMMOD_FILLED, 40, "fill_" + (i * 20).ToString() + j.ToString(), out size, false, false);
                         } else {
-                            i2 = CommodityItem.GetSquareBitmap("Unfilled", 40, "unfill_" + (i * 20).ToString() + j.ToString(), out size, false, false);
+                            i2 = CommodityItem.GetSquareBitmap(CommodityItem.COMMOD_UNFILLED, 40, "unfill_" + (i * 20).ToString() + j.ToString(), out size, false, false);
                         }
                         if (i2 != null) {
                             Rectangle rect2 = RectCanvas.CreateImageRectangle(i2, "fillrt_" + (i * 20).ToString() + j.ToString(), "fillrt_" + (i * 20).ToString() + j.ToString());
