@@ -587,13 +587,13 @@ namespace ProvisioningLib
         /// A named scenario takes priority over the main specialist.
         /// </summary>
         public static UnitType GetScenarioSpecialist() {
-            if(Utility.Work.mScenarioName == "Navy") {
+            if(Utility.Work.mScenarioName == Utility.SCEN_NAVY) {
                 return UnitType.SHIP;
             }
-            if(Utility.Work.mScenarioName == "Air") {
+            if(Utility.Work.mScenarioName == Utility.SCEN_AIR) {
                 return UnitType.AIR;
             }
-            if(Utility.Work.mScenarioName == "Spy") {
+            if(Utility.Work.mScenarioName == Utility.SCEN_SPY) {
                 return UnitType.SPY;
             }
             return Utility.Work.mMainSpecialist;
