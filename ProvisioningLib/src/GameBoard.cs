@@ -24,11 +24,11 @@ namespace ProvisioningLib
 
             if (aFrom?.Squares != null)
             {
-                foreach (List<Square> sq in aFrom.Squares)
+                foreach (List<Square> sqRow in aFrom.Squares)
                 {
                     List<Square> s1 = new List<Square>();
 
-                    foreach (Square sq1 in sq)
+                    foreach (Square sq1 in sqRow)
                     {
                         s1.Add(sq1);
                     }
