@@ -57,14 +57,14 @@ namespace ProvisioningLib
             // testing
             for (int i = 0; i < 3; ++i)
             {
-                CommodityList aFrom = new CommodityList();
+                CommodityList cl = new CommodityList();
                 // The unit type is chosen from an empty CommodityList for the WHITE side.
-                Unit.UnitType unitType = aDetermineUnit(aFrom, true, Side.WHITE);
+                Unit.UnitType unitType = aDetermineUnit(cl, true, Side.WHITE);
 
                 // Places units in column 0 of rows 0 to 2, at points 150, 300 and 450; this needs
                 // at least three rows and one column.
                 Squares[i][0].mUnit = new Unit(new Point((i + 1) * 150, (i + 1) * 150), new Point(0, 0), unitType,
-                    Unit.Area.LOCAL, aFrom, Side.WHITE);
+                    Unit.Area.LOCAL, cl, Side.WHITE);
             }
         }
 
