@@ -207,7 +207,7 @@ namespace ProvisioningLib
       StringBuilder lsb = new StringBuilder();
 
       //------
-      // For sub objects, call the sub-object's logloglog output.
+      // For sub objects, call the sub-object's Logit output.
       // For 1-line classes, don't add extra linefeeds as one-lines are barely readable as-is.
 
       //------
@@ -836,7 +836,7 @@ namespace ProvisioningLib
       StringBuilder lsb = new StringBuilder();
 
       //------
-      // For sub objects, call the sub-object's logloglog output.
+      // For sub objects, call the sub-object's Logit output.
       // For 1-line classes, don't add extra linefeeds as one-lines are barely readable as-is.
 
       //------
