@@ -502,7 +502,7 @@ namespace ProvisioningLib
                 bool levelCond = true;
                 foreach (CommodityItem cItem in mTheList)
                 {
-                    if (cItem.Category == "Support") continue;
+                    if (cItem.Category == CommodityItem.COMMOD_SUPPORT_CAT) continue;
                     if (cItem.GetLevel() != targLevel)
                     {
                         levelCond = false; // this one is trouble, break
@@ -517,7 +517,7 @@ namespace ProvisioningLib
         {
             foreach (CommodityItem cItem in mTheList)
             {
-                if (cItem.Category == "Support") return true;
+                if (cItem.Category == CommodityItem.COMMOD_SUPPORT_CAT) return true;
             }
             return false;
         }
