@@ -441,9 +441,9 @@ namespace ProvisioningLib
         {
             System.Collections.Generic.List<IndCostItem> lFromList = aFrom.mTheList;
             mTheList = new System.Collections.Generic.List<IndCostItem>();
-            foreach (IndCostItem list in lFromList)
+            foreach (IndCostItem item in lFromList)
             {
-                mTheList.Add(new IndCostItem(list));
+                mTheList.Add(new IndCostItem(item));
             }
             mCurIdx = aFrom.mCurIdx;
             mHeader = aFrom.mHeader;
