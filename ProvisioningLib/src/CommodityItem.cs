@@ -863,9 +863,7 @@ namespace ProvisioningLib
             // file on disk.
             string uriString = "pack://application:,,,/" + relURI;
 
-            BitmapImage bitmap = new BitmapImage(new Uri(uriString, UriKind.Absolute));
-
-            return bitmap;
+            return new BitmapImage(new Uri(uriString, UriKind.Absolute));
         }
 
         /// <summary>
@@ -912,9 +910,7 @@ namespace ProvisioningLib
                 return null;
             }
 
-            var uriString = @"Images/" + imgTypeName.ToString() + iLevel + "_" + aSize + ".png";
-
-            return uriString;
+            return @"Images/" + imgTypeName + iLevel + "_" + aSize + ".png";
         }
 
         /// <summary>
