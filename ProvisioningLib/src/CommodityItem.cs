@@ -460,7 +460,7 @@ namespace ProvisioningLib
 
         public static bool Tester()
         {
-            var OUTFILEPREFIX = "testCommodity.xml";
+            var testFile = "testCommodity.xml";
             logger.Info("");
 
             // ================================
@@ -501,20 +501,20 @@ namespace ProvisioningLib
             {
                 logger.Info("");
 
-                if (!fi2.WriteFile(OUTFILEPREFIX))
+                if (!fi2.WriteFile(testFile))
                 {
-                    logger.Info("Tester: WriteFile(" + OUTFILEPREFIX + ") failed, returning false");
+                    logger.Info("Tester: WriteFile(" + testFile + ") failed, returning false");
                     return false;
                 }
                 // fi1 starts out as the default item, so a good read shows fi2's values after
                 // loading.
-                if (!fi1.ReadFile(OUTFILEPREFIX))
+                if (!fi1.ReadFile(testFile))
                 {
-                    logger.Info("Tester: Read " + OUTFILEPREFIX + " failed, returning false");
+                    logger.Info("Tester: Read " + testFile + " failed, returning false");
                     return false;
                 }
 
-                fi1.Logit(LogLevel.Info, "", "Tester: Read " + OUTFILEPREFIX + ":", LogDocDepth.FullRecursion);
+                fi1.Logit(LogLevel.Info, "", "Tester: Read " + testFile + ":", LogDocDepth.FullRecursion);
             }
             catch (Exception e)
             {
