@@ -600,7 +600,7 @@ namespace ProvisioningLib
     {
       List<ResultLine> output = new List<ResultLine>();
 
-      AtlantisScenarioItem currentSetup;
+      AtlantisScenarioItem scenario;
       // This holds a reference to CurrentSetup, not a copy, so every add, delete and upgrade below
       // changes CurrentSetup directly.
       AtlantisScenarioItem currentSetupNext = CurrentSetup;
@@ -608,11 +608,11 @@ namespace ProvisioningLib
       // CurIdxValue must index an existing scenario. At the Reset value of -1, or past the end,
       // List<T> throws ArgumentOutOfRangeException here rather than returning null like the
       // indexer.
-      currentSetup = mTheList[this.CurIdxValue];
+      scenario = mTheList[this.CurIdxValue];
 
       // Commands apply in list order against the live setup, so a later command sees entries
       // added, removed or upgraded by earlier ones.
-      foreach (AtlantisLocSettingItem item in currentSetup.SettingsValue)
+      foreach (AtlantisLocSettingItem item in scenario.SettingsValue)
       {
         switch (item.Command)
         {
@@ -676,12 +676,12 @@ namespace ProvisioningLib
         }
       }
       // Now figure out larger island and save it also.
-      if (currentSetup.SettingsValue.IslandSizeValue > currentSetupNext.SettingsValue.IslandSizeValue)
+      if (scenario.SettingsValue.IslandSizeValue > currentSetupNext.SettingsValue.IslandSizeValue)
       {
         output.Add(new ResultLine("Larger Island", Brushes.DarkGreen, ResultBox.CenterState.BACK ));
         output.Add(new ResultLine());
       }
-      currentSetupNext.SettingsValue.IslandSizeValue = currentSetup.SettingsValue.IslandSizeValue;
+      currentSetupNext.SettingsValue.IslandSizeValue = scenario.SettingsValue.IslandSizeValue;
 
       // Keep the larger of the evacuation size and the island size
       if (aEvacuated > IslandSizeValue)
