@@ -402,9 +402,9 @@ namespace ProvisioningLib
     { // BuildSample
       logger.Info("BuildSample: aValue='" + aValue.ToString() + "'");
 
-      int vA;
-      int vB;
-      string vC;
+      int gameNumber;
+      int tbd;
+      string tbd2;
       AtlantisScenarioItem aRet;
 
       // Values 1 to 3 set the game number and Tbd to that value, with "aaa", "bbb" or "ccc". Any
@@ -412,26 +412,26 @@ namespace ProvisioningLib
       if (aValue == 1)
       {
         AtlantisLocSettingList list1 = new AtlantisLocSettingList(AtlantisLocSettingList.BuildSample(aValue));
-        vA = 1;
-        vB = 1;
-        vC = "aaa";
-        aRet = new AtlantisScenarioItem(list1, vA, vB, vC);
+        gameNumber = 1;
+        tbd = 1;
+        tbd2 = "aaa";
+        aRet = new AtlantisScenarioItem(list1, gameNumber, tbd, tbd2);
       }
       else if (aValue == 2)
       {
         AtlantisLocSettingList list1 = new AtlantisLocSettingList(AtlantisLocSettingList.BuildSample(aValue));
-        vA = 2;
-        vB = 2;
-        vC = "bbb";
-        aRet = new AtlantisScenarioItem(list1, vA, vB, vC);
+        gameNumber = 2;
+        tbd = 2;
+        tbd2 = "bbb";
+        aRet = new AtlantisScenarioItem(list1, gameNumber, tbd, tbd2);
       }
       else if (aValue == 3)
       {
         AtlantisLocSettingList list1 = new AtlantisLocSettingList(AtlantisLocSettingList.BuildSample(aValue));
-        vA = 3;
-        vB = 3;
-        vC = "ccc";
-        aRet = new AtlantisScenarioItem(list1, vA, vB, vC);
+        gameNumber = 3;
+        tbd = 3;
+        tbd2 = "ccc";
+        aRet = new AtlantisScenarioItem(list1, gameNumber, tbd, tbd2);
       }
       else
       {
