@@ -352,12 +352,12 @@ namespace ProvisioningLib
     /// </summary>
     public bool IsIntroOrProd()
     {
-      return (this.CostValue >= 2);
+      return (this.CostValue >= AVAIL_INTRO);
     }
 
     public bool IsLevelAny()
     {
-      return (this.CostValue == 1);
+      return (this.CostValue == AVAIL_ANY);
     }
 
     /// <summary>
