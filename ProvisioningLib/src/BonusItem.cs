@@ -146,7 +146,7 @@ namespace ProvisioningLib
                 }
 
                 // check for support units
-                CommodityItem support = unit.Commodities.GetCategory("Support");
+                CommodityItem support = unit.Commodities.GetCategory(CommodityItem.COMMOD_SUPPORT_CAT);
                 if (support != null)
                 {
                     Bonus bonType = GetSupportBonus(support.NameValue);
@@ -167,13 +167,13 @@ namespace ProvisioningLib
             // Matching is exact and case-sensitive, so any other spelling gives NONE.
             switch (aName)
             {
-                case "Ammo0":
+                case CommodityItem.COMMOD_AMMO0:
                     return Bonus.AMMO;
-                case "Food0":
+                case CommodityItem.COMMOD_FOOD0:
                     return Bonus.FOOD;
-                case "Fuel0":
+                case CommodityItem.COMMOD_FUEL0:
                     return Bonus.FUEL;
-                case "Chaplain0":
+                case CommodityItem.COMMOD_SPIR0:
                     return Bonus.SPIRITUAL;
                 default:
                     return Bonus.NONE;
