@@ -731,7 +731,7 @@ namespace ProvisioningLib
                             sortItem.Weight -= 8;
                         }
 
-                        if (CommodityItem.CatFromName(item.NameValue) == "Troop" || CommodityItem.CatFromName(item.NameValue) == "Trans")
+                        if (CommodityItem.CatFromName(item.NameValue) == CommodityItem.COMMOD_TROOP_CAT || CommodityItem.CatFromName(item.NameValue) == CommodityItem.COMMOD_TRANS_CAT)
                         {
                             // Specifically favor troop and transport tech techs
                             sortItem.Weight += (item.CostValue * 2);
