@@ -201,9 +201,9 @@ namespace ProvisioningLib
 		public IEnumerator GetEnumerator()
 		{
             // Yields the stored items, not copies.
-            foreach (TechItem zone in mTheList)
+            foreach (TechItem item in mTheList)
             {
-                yield return zone;
+                yield return item;
             }
 		}
 
@@ -426,14 +426,14 @@ namespace ProvisioningLib
         /// </summary>
         public TechList FromXML(string xml)
         {
-            TechList retRacer = null;
+            TechList retList = null;
             if (xml != null && xml.Length > 0)
             {
                 try
                 {
                     XmlSerializer xs = new XmlSerializer(typeof(TechList));
                     StringReader sr = new StringReader(xml);
-                    retRacer = (TechList)xs.Deserialize(sr);
+                    retList = (TechList)xs.Deserialize(sr);
                 }
                 catch (Exception ex)
                 {
@@ -443,7 +443,7 @@ namespace ProvisioningLib
                 }
             }
 
-            return retRacer;
+            return retList;
         }
 
         public bool WriteFile(string fileName)
@@ -474,9 +474,9 @@ namespace ProvisioningLib
 
                 // FromXML returns null for an empty file. Set then throws on it, and ReadFile
                 // returns false.
-                TechList newRst = FromXML(strxml);
+                TechList newList = FromXML(strxml);
                 // Replaces this object's list, index and header with deep copies of what was read.
-                Set(newRst);
+                Set(newList);
             }
             catch (Exception ex)
             {
