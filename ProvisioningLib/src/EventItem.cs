@@ -169,12 +169,10 @@ namespace ProvisioningLib
         /// </summary>
         public override String ToString()
         {
-            String aAS;
-            aAS = "mEType=" + mEType.ToString() + ", mESide=" + mESide.ToString() + ", mCompleted=" + mCompleted.ToString() +
+            return "mEType=" + mEType.ToString() + ", mESide=" + mESide.ToString() + ", mCompleted=" + mCompleted.ToString() +
                 ", mYear=" + mYear.ToString() + ", mSeason=" + mSeason.ToString() + 
                 ", mStringArg1='" + mStringArg1 + "', mStringArg2='" + mStringArg2 + "', mIntArg2=" + mIntArg2.ToString() + 
                 ", mText='" + mText + "'";
-            return aAS;
         }
         public void Logit(LogLevel aLevel, String aIndent, String aHeader, LogDocDepth aDepth)
         {
