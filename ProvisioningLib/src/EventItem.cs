@@ -265,9 +265,9 @@ namespace ProvisioningLib
             try
             {
                 using StreamReader streamReader = new StreamReader(fileName);
-                String line = streamReader.ReadToEnd();
+                String xml = streamReader.ReadToEnd();
                 streamReader.Close();
-                EventItem fi2 = FromXML(line);
+                EventItem fi2 = FromXML(xml);
                 Set(fi2);
             }
             catch (Exception ex)
