@@ -669,7 +669,6 @@ namespace ProvisioningLib
                                       int aCurYear, int aCurSeason,
                                       Action aUpdateSupplyUc)
         {
-            var blackBrush = Brushes.Black;
             var redBrush = Brushes.Red;
 
             switch ( ei.ETypeValue )
