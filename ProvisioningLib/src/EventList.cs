@@ -258,7 +258,7 @@ namespace ProvisioningLib
         /// <summary>
         /// Matches on YearValue only; season is not compared.
         /// </summary>
-        public int FindTurn(int aValue)
+        public int FindYear(int aValue)
         {
             for (int i = 0; i < mTheList.Count; ++i)
             {
@@ -271,7 +271,7 @@ namespace ProvisioningLib
             return -1;
         }
 
-        public EventItem GetTurn(int aValue)
+        public EventItem GetYear(int aValue)
         {
             foreach (var item in mTheList)
             {
