@@ -162,7 +162,7 @@ namespace ProvisioningLib
       var wv = new WorkingValues();
       // When the file is missing or cannot be parsed, victory progress falls back to an empty
       // default list instead of failing.
-      if (File.Exists("Scenarios\\save.xml") && wv.ReadFile("Scenarios\\save.xml", false))
+      if (File.Exists(Utility.SaveFileName) && wv.ReadFile(Utility.SaveFileName, false))
       {
         VictoryProgressL = new VictoryProgressList(wv.VictoryProgressL);
       }
