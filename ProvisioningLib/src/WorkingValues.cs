@@ -279,19 +279,19 @@ namespace ProvisioningLib
       // The name match is case-sensitive. Any unknown scenario gets an empty list.
       switch (mScenarioName)
       {
-        case "Advance":
-        case "Blitz":
-        case "Siege":
-        case "Urban":
-        case "Desert":
-        case "Grim":
-        case "Navy":
-        case "Spy":
-        case "Air":
+        case Utility.SCEN_ADVANCE:
+        case Utility.SCEN_BLITZ:
+        case Utility.SCEN_SIEGE:
+        case Utility.SCEN_URBAN:
+        case Utility.SCEN_DESERT:
+        case Utility.SCEN_GRIM:
+        case Utility.SCEN_NAVY:
+        case Utility.SCEN_SPY:
+        case Utility.SCEN_AIR:
           return new List<Utility.GameEndType> { WAR_LOST, CAMPAIGN_WON, CAMPAIGN_INCONCLUSIVE, SEASON_OVER };
-        case "camp1938":
+        case Utility.SCEN_CAMP1938:
           return new List<Utility.GameEndType> { WAR_LOST, CAMPAIGN_WON, CAMPAIGN_INCONCLUSIVE, SEASON_OVER };
-        case "camp1941":
+        case Utility.SCEN_CAMP1941:
           return new List<Utility.GameEndType> { WAR_LOST, CAMPAIGN_WON, CAMPAIGN_INCONCLUSIVE, SEASON_OVER };
         default:
           return new List<Utility.GameEndType>();
