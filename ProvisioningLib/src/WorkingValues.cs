@@ -108,8 +108,8 @@ namespace ProvisioningLib
       mMainSpecialist = SPY;
       mFriendlyProgress = 0;
       mAllyProgress = 0;
-      mSeason = 1;
-      mYear = 1936;
+      mSeason = Utility.SEASON_SUMMER;
+      mYear = Utility.START_YEAR;
       mProgressGoal = 100;
       mFriendlies = new List<Unit>();
       mSpecFriendlies = new List<Unit>();
