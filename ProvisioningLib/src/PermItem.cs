@@ -127,8 +127,7 @@ namespace ProvisioningLib
             catch (Exception ex)
             {
                 logger.Error("ToXML: Exception '" + ex + "'");
-                Exception ex2 = new Exception("ToXML", ex);
-                throw ex2;
+                throw new Exception("ToXML", ex);
             }
         }
 
@@ -152,8 +151,7 @@ namespace ProvisioningLib
                 catch (Exception ex)
                 {
                     logger.Error("FromXML: Got exception '" + ex + "'");
-                    Exception ex2 = new Exception("FromXML", ex);
-                    throw ex2;
+                    throw new Exception("FromXML", ex);
                 }
             }
             return temp;
