@@ -1498,8 +1498,8 @@ namespace ProvisioningCenter
       // item, and its level and amounts are changed below.
       int oldLevel = CurrentList[0].GetLevel();
       // Get a level to start at
-      int val = Utility.rnd.Next(100);
       int chaplainVal = Utility.rnd.Next(100);
+      int resourceVal = Utility.rnd.Next(100);
       int levelVal = Utility.rnd.Next(100);
       // Forcing levelVal to 0 makes beginLevel fall back to 1 (or 2 on the bonus roll) when the
       // main item is level 4 before 1943.
@@ -1520,7 +1520,7 @@ namespace ProvisioningCenter
       } // end of trying all items in the list
 
       // Chance of a top-up chaplain
-      if (val >= 70) {
+      if (chaplainVal >= 70) {
         string flistS = Utility.Work.CurrentTechL.GetRandomOfAvailableInCategory("Support");
         if (flistS != null) {
           CommodityItem ci3 = new CommodityItem(flistS, 3, 3, 0, 0, "Support");
@@ -1529,7 +1529,7 @@ namespace ProvisioningCenter
       } // end of adding a chaplain
 
       // Chance for resources to battle again
-      if (chaplainVal >= 70) {
+      if (resourceVal >= 70) {
         CurrentList[0].AmountValue += 4;
         CurrentList[0].MaxValue += 4;
       } // end of more resources
