@@ -2157,8 +2157,8 @@ namespace ProvisioningCenter
         aGc.RemoveShapeByName(name);
       }
 
-      int rowOfs = aDrawCol * pixSize;
-      int colOfs = aDrawRow * pixSize;
+      int xOfs = aDrawCol * pixSize;
+      int yOfs = aDrawRow * pixSize;
       string reason;
 
       // Name the image to make finding it later easy - also for adding to the canvas
@@ -2166,8 +2166,8 @@ namespace ProvisioningCenter
       Rectangle imgType = sq.GetSquareImage(pixSize, this.GetSquareTypeImageName(aRow, aCol), out opacity);
       if (imgType != null) {
         imgType.Opacity = opacity; // This is the image.
-        if (!aGc.AddShapeToCanvas(imgType, rowOfs, colOfs, 1, out reason))
-          logger.Error("DrawSquare: Failed to add rect='" + imgType.Name + " to gc at x=" + rowOfs + ",y=" + colOfs+ ", errmsg=" + reason); 
+        if (!aGc.AddShapeToCanvas(imgType, xOfs, yOfs, 1, out reason))
+          logger.Error("DrawSquare: Failed to add rect='" + imgType.Name + " to gc at x=" + xOfs + ",y=" + yOfs+ ", errmsg=" + reason); 
       }
     } // End of DrawSquare
 
