@@ -1008,10 +1008,10 @@ namespace ProvisioningCenter
       if (p.HasValue) {
         // Centers the view on the square under the mouse, clamped at 0 on the top and left edges.
         // For example, board x 5 with 4 visible columns gives left edge 3.
-        int numBoardCols = this.map1.NumVisibleCols / 2;
-        int numBoardRows = this.map1.NumVisibleRows / 2;
-        int tempX = (p == null) ? 0 : ((p.Value.X - numBoardCols) > 0) ? (p.Value.X - numBoardCols) : 0;
-        int tempY = (p == null) ? 0 : ((p.Value.Y - numBoardRows) > 0) ? (p.Value.Y - numBoardRows) : 0;
+        int halfVisibleCols = this.map1.NumVisibleCols / 2;
+        int halfVisibleRows = this.map1.NumVisibleRows / 2;
+        int tempX = (p == null) ? 0 : ((p.Value.X - halfVisibleCols) > 0) ? (p.Value.X - halfVisibleCols) : 0;
+        int tempY = (p == null) ? 0 : ((p.Value.Y - halfVisibleRows) > 0) ? (p.Value.Y - halfVisibleRows) : 0;
         this.map1.UpperLeftPosition = new System.Drawing.Point(tempX, tempY);
       }
       this.WaitCursorReloadSquares();
