@@ -796,13 +796,13 @@ namespace ProvisioningCenter
       this.gsel.Visibility = Visibility.Hidden;
       Utility.ReadPermRecord();
 
-      if (!File.Exists("Scenarios\\save.xml")) {
+      if (!File.Exists(Utility.SaveFileName)) {
         Utility.SoundManager.StartSound("Beep");
         ResultBox.ShowError("No 'Scenarios\\save.xml' file to read in", null, ResultBox.CenterState.YCenter, MessageBoxButtons.OK);
         return;
       }
 
-      if (!ProvisioningLib.Utility.Work.ReadFile("Scenarios\\save.xml", false)) {
+      if (!ProvisioningLib.Utility.Work.ReadFile(Utility.SaveFileName, false)) {
         Utility.SoundManager.StartSound("Beep");
         ResultBox.ShowError("LoadGameAction: Read Scenarios\\save.xml failed", null, ResultBox.CenterState.YCenter, MessageBoxButtons.OK);
         return;
@@ -973,7 +973,7 @@ namespace ProvisioningCenter
       Utility.WritePermRecord();
 
       // save the current game information
-      if (!Utility.Work.WriteFile("Scenarios\\save.xml")) {
+      if (!Utility.Work.WriteFile(Utility.SaveFileName)) {
         Utility.SoundManager.StartSound("Beep");
         ResultBox.ShowError("saveGame_Click: Write save.xml failed", null, ResultBox.CenterState.YCenter, MessageBoxButtons.OK);
         return;
