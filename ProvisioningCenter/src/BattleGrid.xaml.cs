@@ -449,9 +449,9 @@ namespace ProvisioningCenter
             }
         }
         // this one has a border that causes damage if not consumed, like an artillery unit close to the Front Line.
-        private void DamageCoastalUnit(Unit aActingUnit, bool aSuppressFriendly)
+        private void DamageCoastalUnit(Unit aActingUnit, bool aAffectFriendly)
         {
-            if (aSuppressFriendly)
+            if (aAffectFriendly)
             {
                 faBottom.DamageCoastalUnit(aActingUnit, new Func<Unit, Unit, CommodityItem, int>(this.GetAttackRollWithModifiers), new Func<Unit, CommodityItem>(this.TargetRandomCommodity), new Func<int, Unit, CommodityItem, bool>(this.DamageDestroyTarget));
             }
@@ -460,9 +460,9 @@ namespace ProvisioningCenter
                 faTop.DamageCoastalUnit(aActingUnit, new Func<Unit, Unit, CommodityItem, int>(this.GetAttackRollWithModifiers), new Func<Unit, CommodityItem>(this.TargetRandomCommodity), new Func<int, Unit, CommodityItem, bool>(this.DamageDestroyTarget));
             }
         }
-        private void DamageRandomUnit(Unit aActingUnit, bool aSuppressFriendly)
+        private void DamageRandomUnit(Unit aActingUnit, bool aAffectFriendly)
         {
-            if (aSuppressFriendly)
+            if (aAffectFriendly)
             {
                 faBottom.DamageRandomUnit(aActingUnit, new Func<Unit, Unit, CommodityItem, int>(this.GetAttackRollWithModifiers), new Func<Unit, CommodityItem>(this.TargetRandomCommodity), new Func<int, Unit, CommodityItem, bool>(this.DamageDestroyTarget));
             }
