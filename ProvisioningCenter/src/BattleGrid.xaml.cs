@@ -766,14 +766,14 @@ namespace ProvisioningCenter
                 aUnitHit = null;
                 return false;
             }
-            int aStrength;
+            int roll;
             // The target is picked uniformly from the list, regardless of position or weight.
             int enemyIdx = Utility.rnd.Next(aUnits.Count);
             aUnitHit = aUnits[enemyIdx];
             CommodityItem aCommodityItem = TargetRandomCommodity(aUnitHit);     // lethality Included
             logger.Info("DamageUnitInList: target=" + aUnitHit + ", Commodity=" + aCommodityItem);
-            aStrength = GetAttackRollWithModifiers(firingU, aUnitHit, aCommodityItem);
-            bool retValue = DamageDestroyTarget(aStrength, aUnitHit, aCommodityItem);       // lethality Included
+            roll = GetAttackRollWithModifiers(firingU, aUnitHit, aCommodityItem);
+            bool retValue = DamageDestroyTarget(roll, aUnitHit, aCommodityItem);       // lethality Included
             return retValue;
         }
 
