@@ -829,9 +829,8 @@ namespace ProvisioningCenter
         {
             // The unit must hold at least one commodity, since a random index into its commodities
             // is required.
-            int enemyIdx = Utility.rnd.Next(aUnitHit.Commodities.GetCount());
-            CommodityItem aCommodityItem = aUnitHit.Commodities[enemyIdx];
-            return aCommodityItem;
+            int commodityIdx = Utility.rnd.Next(aUnitHit.Commodities.GetCount());
+            return aUnitHit.Commodities[commodityIdx];
         }
         // finds the target unit before this.
         public int GetAttackRollWithModifiers(Unit firingU, Unit aUnitHit, CommodityItem commodityTargeted)
