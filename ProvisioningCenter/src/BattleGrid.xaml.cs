@@ -397,11 +397,11 @@ namespace ProvisioningCenter
             // The firing sound alternates with the parity of the rounds left.
             if ((mRoundsLeft % 2) == 1)
             {
-                Utility.PlaySecondSound("inffire1");
+                Utility.PlaySecondSound(Utility.SOUND_FIRE1);
             }
             else
             {
-                Utility.PlaySecondSound("inffire2");
+                Utility.PlaySecondSound(Utility.SOUND_FIRE2);
             }
             // Dead units are purged before the redraw so the grid and the weighted firing list
             // contain only survivors.

@@ -461,7 +461,7 @@ namespace ProvisioningCenter
 			ReplaceSupply(CurIdx - 1, Utility.Work.SupplyCl, chosen);
 
 			Fill(Utility.Work.SupplyCl, Utility.Work.CurrentTechL);
-			Utility.SoundManager.StartSound("Chop2");
+			Utility.SoundManager.StartSound(Utility.SOUND_CHOP);
 			Utility.LogTime("SupplyUc.ComBt_MouseRightButtonDown", sd);
 		}
 
