@@ -120,9 +120,9 @@ namespace ProvisioningCenter
 		/// and Air, any other drops Ship and Air. List.Remove removes only the first occurrence of
 		/// each name.
 		/// </summary>
-		public static void RemoveUnallowedSpecialists(List<string> chosen, string mScenarioName)
+		public static void RemoveUnallowedSpecialists(List<string> chosen, string aScenarioName)
 		{
-			if (mScenarioName == "Air")
+			if (aScenarioName == "Air")
 			{
 				chosen.Remove("Spy1");
 				chosen.Remove("Spy2");
@@ -133,7 +133,7 @@ namespace ProvisioningCenter
 				chosen.Remove("Ship3");
 				chosen.Remove("Ship4");
 			}
-			else if (mScenarioName == "Navy")
+			else if (aScenarioName == "Navy")
 			{
 				chosen.Remove("Spy1");
 				chosen.Remove("Spy2");
