@@ -311,7 +311,7 @@ namespace ProvisioningCenter
 
             leftBg.Init(aCampStr + "    YOU", aEffectStr, true, new Func<bool>(IsExchangeAvailable));
             // In these scenarios the enemy side shows no effect text.
-            if (Utility.Work.mScenarioName == "Grim" || Utility.Work.mScenarioName == "Navy" || Utility.Work.mScenarioName == "Air" || Utility.Work.mScenarioName == "Spy")
+            if (Utility.Work.mScenarioName == Utility.SCEN_GRIM || Utility.Work.mScenarioName == Utility.SCEN_NAVY || Utility.Work.mScenarioName == Utility.SCEN_AIR || Utility.Work.mScenarioName == Utility.SCEN_SPY)
             {
                 rightBg.Init(aCampStr + "     ENEMY", "", false, new Func<bool>(IsExchangeAvailable));
             }
@@ -851,13 +851,13 @@ namespace ProvisioningCenter
             int attackerBonus = GetAttackerBonus(firingU, base5Mod);
             int defenderBonus = GetDefenderBonus(aUnitHit, base5Mod);
             // AAR COSTS
-            if (firingU.Owner == Utility.Side.WHITE && Utility.Work.mScenarioName == "Grim")
+            if (firingU.Owner == Utility.Side.WHITE && Utility.Work.mScenarioName == Utility.SCEN_GRIM)
             {
                 // The cast truncates toward zero, so 10 becomes 7, 5 becomes 3 and -6 becomes -4.
                 // This applies only to WHITE units in the "Grim" scenario.
                 attackerBonus = (int)(attackerBonus * 0.7);
             }
-            if (aUnitHit.Owner == Utility.Side.WHITE && Utility.Work.mScenarioName == "Grim")
+            if (aUnitHit.Owner == Utility.Side.WHITE && Utility.Work.mScenarioName == Utility.SCEN_GRIM)
             {
                 defenderBonus = (int)(defenderBonus * 0.7);
             }

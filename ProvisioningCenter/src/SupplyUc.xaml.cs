@@ -122,7 +122,7 @@ namespace ProvisioningCenter
 		/// </summary>
 		public static void RemoveUnallowedSpecialists(List<string> chosen, string aScenarioName)
 		{
-			if (aScenarioName == "Air")
+			if (aScenarioName == Utility.SCEN_AIR)
 			{
 				chosen.Remove("Spy1");
 				chosen.Remove("Spy2");
@@ -133,7 +133,7 @@ namespace ProvisioningCenter
 				chosen.Remove("Ship3");
 				chosen.Remove("Ship4");
 			}
-			else if (aScenarioName == "Navy")
+			else if (aScenarioName == Utility.SCEN_NAVY)
 			{
 				chosen.Remove("Spy1");
 				chosen.Remove("Spy2");
