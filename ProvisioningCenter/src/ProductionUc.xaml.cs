@@ -90,10 +90,10 @@ namespace ProvisioningCenter {
                 }
 
 
-                double buildMinutes;
+                double opacity;
                 System.Windows.Media.Imaging.BitmapImage img = 
                     ProvisioningLib.CommodityItem.GetSquareBitmap(
-                        name, 40, name +row.ToString(), out buildMinutes, false,false );
+                        name, 40, name +row.ToString(), out opacity, false,false );
                 
 
                 ProvisioningLib.CommodityItem prod = aProductions.GetName(name);
