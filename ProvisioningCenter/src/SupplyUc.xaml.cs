@@ -109,9 +109,7 @@ namespace ProvisioningCenter
 			}
 			else
 			{
-				int rnd = 0;
-				CommodityItem ci = aList.GetName(chosen[rnd]);
-				ChoiceL[aIdx] = ci;
+				ChoiceL[aIdx] = aList.GetName(chosen[0]);
 			}
 		}
 
