@@ -2,7 +2,6 @@ using ProvisioningLib;
 
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 
 namespace ProvisioningCenter
 {
@@ -24,8 +23,7 @@ namespace ProvisioningCenter
             this.progressLb.Items.Clear();
 
             // The header is always the first row, even when no steps were recorded.
-            Run run1 = VictoryProgressItem.FillHeader();
-            progressLb.Items.Add(run1);
+            progressLb.Items.Add(VictoryProgressItem.FillHeader());
             foreach (VictoryProgressItem item in victoryProgressL)
             {
                 progressLb.Items.Add(item.FillLine());
