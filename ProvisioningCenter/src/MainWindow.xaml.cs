@@ -759,7 +759,7 @@ namespace ProvisioningCenter
       this.battleGrid.Init(this.RestoreMainScreen);
       this.gsel.Init(this.MenuGameAction);
 
-      Utility.SoundManager.StartSound("panzerliedopen");
+      Utility.SoundManager.StartSound(Utility.SOUND_PANZEROPEN);
 
       this.SetPixelsPerBoardRowCol();
       Utility.LogTime("MainWindowSupt.LoadedAction", sTime);
@@ -797,13 +797,13 @@ namespace ProvisioningCenter
       Utility.ReadPermRecord();
 
       if (!File.Exists(Utility.SaveFileName)) {
-        Utility.SoundManager.StartSound("Beep");
+        Utility.SoundManager.StartSound(Utility.SOUND_BEEP);
         ResultBox.ShowError("No 'Scenarios\\save.xml' file to read in", null, ResultBox.CenterState.YCenter, MessageBoxButtons.OK);
         return;
       }
 
       if (!ProvisioningLib.Utility.Work.ReadFile(Utility.SaveFileName, false)) {
-        Utility.SoundManager.StartSound("Beep");
+        Utility.SoundManager.StartSound(Utility.SOUND_BEEP);
         ResultBox.ShowError("LoadGameAction: Read Scenarios\\save.xml failed", null, ResultBox.CenterState.YCenter, MessageBoxButtons.OK);
         return;
       }
@@ -974,7 +974,7 @@ namespace ProvisioningCenter
 
       // save the current game information
       if (!Utility.Work.WriteFile(Utility.SaveFileName)) {
-        Utility.SoundManager.StartSound("Beep");
+        Utility.SoundManager.StartSound(Utility.SOUND_BEEP);
         ResultBox.ShowError("saveGame_Click: Write save.xml failed", null, ResultBox.CenterState.YCenter, MessageBoxButtons.OK);
         return;
       }
@@ -1088,7 +1088,7 @@ namespace ProvisioningCenter
         // Every exit after mIgnoreEvents was set to true has to reset it, or later drops and mouse
         // moves would all be ignored.
         if (hq == null || hq.AmountValue <= 0) {
-          Utility.PlaySecondSound("zzzt");
+          Utility.PlaySecondSound(Utility.SOUND_ZZZT);
           this.mIgnoreEvents = false;
           return;
         }
@@ -1149,7 +1149,7 @@ namespace ProvisioningCenter
 
         return true;
       } else {
-        Utility.PlaySecondSound("zzzt");
+        Utility.PlaySecondSound(Utility.SOUND_ZZZT);
         return false;
       }
     } // End of MoveSupplies
@@ -1339,11 +1339,11 @@ namespace ProvisioningCenter
       // tests.
       double perc = (loss * 1.0) / (loss + gain);
       if (perc > 0.9)
-        Utility.SoundManager.StartSound("yeah");
+        Utility.SoundManager.StartSound(Utility.SOUND_YEAH);
       else if (perc > 0.5)
-        Utility.SoundManager.StartSound("Chop2");
+        Utility.SoundManager.StartSound(Utility.SOUND_CHOP);
       else
-        Utility.SoundManager.StartSound("Chickens2");
+        Utility.SoundManager.StartSound(Utility.SOUND_CHICKEN);
       this.ReloadSquares();
       this.EndTurnActions();
 
@@ -1397,7 +1397,7 @@ namespace ProvisioningCenter
 
         // The sound plays for any season after the first, or whenever events produced messages.
         if (Utility.Work.mSeason != 0 || wl.Count > 0)
-          Utility.PlaySecondSound("CashRegister");
+          Utility.PlaySecondSound(Utility.SOUND_CHING);
         if (wl.Count > 0)
           ResultBox.ShowF("Messages", wl, this.ReportFont, false, MessageBoxButtons.OK);
       } // end of a new season happend
@@ -1430,7 +1430,7 @@ namespace ProvisioningCenter
     // record the permanent info and start the battle
     private void EndOfYearBattle()
     {
-      Utility.PlaySecondSound("ship2bell");
+      Utility.PlaySecondSound(Utility.SOUND_BELL);
       this.ScreenItemVisibility(false, Visibility.Hidden);
 
       this.cover.Visibility = Visibility.Visible;
@@ -1651,15 +1651,15 @@ namespace ProvisioningCenter
 
       // Winning the war plays both the applause and the win tune.
       if (category == "Won the War")
-        Utility.SoundManager.StartSound("Applause");// Applause
+        Utility.SoundManager.StartSound(Utility.SOUND_APPLAUSE);// Applause
       if (category == "Won the War")
-        Utility.PlaySecondSound("panzerliedwin");
+        Utility.PlaySecondSound(Utility.SOUND_PANZERWIN);
       else if (category == "Advantage" || category == "Favorable Armistice")
-        Utility.PlaySecondSound("Applause");
+        Utility.PlaySecondSound(Utility.SOUND_APPLAUSE);
       else if (category == "VICTORY" || category == "Training")
-        Utility.PlaySecondSound("ship2bell");
+        Utility.PlaySecondSound(Utility.SOUND_BELL);
       else
-        Utility.PlaySecondSound("defeat");
+        Utility.PlaySecondSound(Utility.SOUND_DEFEAT);
 
       this.GameEndCommon(category, reason);
     } // End of GameEnd
