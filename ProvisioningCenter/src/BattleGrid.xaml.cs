@@ -291,7 +291,7 @@ namespace ProvisioningCenter
             // no rounds IsInBattle is false, so no exchanges are possible. Year 1936 adds one more
             // round.
             mRoundsLeft = Utility.Work.mMonth / 7;
-            if (Utility.Work.mYear == 1936) mRoundsLeft += 1;
+            if (Utility.Work.mYear == Utility.START_YEAR) mRoundsLeft += 1;
 
             mStartingRoundsLeft = mRoundsLeft;
             mExchangesThisRound = 0;

@@ -236,7 +236,7 @@ namespace ProvisioningCenter
       switch (aScenario)
       {
         // The "camp1941" scenario starts the board in 1940.
-        case "Advance":   this.StartAdvanceGame(3, 3, 0, 0, 1936); break;
+        case "Advance":   this.StartAdvanceGame(3, 3, 0, 0, Utility.START_YEAR); break;
         case "camp1938":  this.StartAdvanceGame(3, 3, 0, 0, 1938); break;
         case "camp1941":  this.StartAdvanceGame(3, 3, 0, 0, 1940); break;
         default:
@@ -516,7 +516,7 @@ namespace ProvisioningCenter
     private void UpdateStartingTechFromEvents(EventList aEvents, int aStartYear)
     {
       List<CommonLib.ResultLine> rl = new List<CommonLib.ResultLine>();
-      int startYear = 1936;
+      int startYear = Utility.START_YEAR;
 
       // For a later start year, every season from 1936 up to and including the start year is
       // replayed, so events through season 3 of the start year are already applied. startYear is
@@ -666,7 +666,7 @@ namespace ProvisioningCenter
 
       // Each year after 1936 adds 2, so 1940 gives 8. One random item then loses 18, floored at 0,
       // and three random picks gain 16 each.
-      int yearBonus = ((aYear - 1936) * 2);
+      int yearBonus = ((aYear - Utility.START_YEAR) * 2);
 
       List<TechItem> tl = aTechL.GetAllIntroOrProd(null);
       int j = Utility.rnd.Next(tl.Count);
@@ -696,7 +696,7 @@ namespace ProvisioningCenter
       // The first year gets 10 more. For 1938 that gives yearBonus 14, so a cost 3 tech starts at
       // 39 and a cost 2 tech at 16. When aDoReset is false these are halved (19 and 8), and items
       // that already exist are added to.
-      int yearBonus = ((aYear - 1936) * 2);
+      int yearBonus = ((aYear - Utility.START_YEAR) * 2);
       if (aIsFirstYear)
         yearBonus += 10;
 
@@ -848,7 +848,7 @@ namespace ProvisioningCenter
 
         // Adds one enemy unit for each year from 1937 up to the current year. For example, 1940
         // gives 4 units (1937 to 1940), and 1936 gives none.
-        for (int year = 1937; year < 1945; year++)
+        for (int year = 1937; year < Utility.END_YEAR; year++)
           if (year <= Utility.Work.mYear) {
             Unit un = this.CreateEnemyUnit(Utility.Side.BLACK);
             this.battleGrid.AddUnit(un, true);
@@ -946,7 +946,7 @@ namespace ProvisioningCenter
 
     private void ShowYearTutorial(int aYear)
     {
-      if (aYear == 1936) {
+      if (aYear == Utility.START_YEAR) {
         Tutor1 t1 = new Tutor1();
         t1.ShowDialog();
         return;
@@ -1583,7 +1583,7 @@ namespace ProvisioningCenter
         else if (sameCount > 1)
           randRepeat = 70;
 
-        if (randVal >= randRepeat && Utility.Work.mYear > 1936) {
+        if (randVal >= randRepeat && Utility.Work.mYear > Utility.START_YEAR) {
           // Convert unit techtype to rangeItem
           ur = Utility.UnitRange.GetUnitType(ut);
           return Unit.DetermineNewUnitType(cl, null, ur, true);
@@ -1701,7 +1701,7 @@ namespace ProvisioningCenter
           } // three in a row of wins plus this is a win! 
 
           // Equal wins, but time's out!
-          if (Utility.Work.mYear >= 1945) {
+          if (Utility.Work.mYear >= Utility.END_YEAR) {
             if (aEndType == Utility.GameEndType.CAMPAIGN_WON)
               return (hasAdvantage) ? "Favorable Armistice" : "Harsh Armistice";
             else
@@ -1711,7 +1711,7 @@ namespace ProvisioningCenter
 
         // A win in the 1936 year counts as "Training" and not as a VICTORY, so it does not start a
         // winning streak.
-        if (Utility.Work.mYear != 1936)
+        if (Utility.Work.mYear != Utility.START_YEAR)
           return "VICTORY";
         return "Training";
       } // end of friendly is well
@@ -1736,9 +1736,9 @@ namespace ProvisioningCenter
       }
 
       // Final season, draws still win the war
-      if (aEndType == Utility.GameEndType.CAMPAIGN_WON && Utility.Work.mYear >= 1945)
+      if (aEndType == Utility.GameEndType.CAMPAIGN_WON && Utility.Work.mYear >= Utility.END_YEAR)
         return "Won the War";
-      if (Utility.Work.mYear >= 1945)
+      if (Utility.Work.mYear >= Utility.END_YEAR)
         return "DEFEAT";
       return "Inconclusive";
     } // end of GetStrategicProgress
