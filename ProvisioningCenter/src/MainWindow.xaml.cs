@@ -80,12 +80,12 @@ namespace ProvisioningCenter
 
     // Resets board with the 1938 scenario
     private void camp1938_Click(object sender, RoutedEventArgs e) {
-      WglUtility.Arg1ExceptionLogging(this.MenuGameAction, "camp1938", "camp1938_Click", "menu game start");
+      WglUtility.Arg1ExceptionLogging(this.MenuGameAction, Utility.SCEN_CAMP1938, "camp1938_Click", "menu game start");
     } // End of camp1938_Click
 
     // Resets board with the 1941 scenario
     private void camp1941_Click(object sender, RoutedEventArgs e) {
-      WglUtility.Arg1ExceptionLogging(this.MenuGameAction, "camp1941", "camp1941_Click", "menu game start");
+      WglUtility.Arg1ExceptionLogging(this.MenuGameAction, Utility.SCEN_CAMP1941, "camp1941_Click", "menu game start");
     } // End of camp1941_Click
 
     private void loadGame_Click(object sender, RoutedEventArgs e) {
@@ -236,9 +236,9 @@ namespace ProvisioningCenter
       switch (aScenario)
       {
         // The "camp1941" scenario starts the board in 1940.
-        case "Advance":   this.StartAdvanceGame(3, 3, 0, 0, Utility.START_YEAR); break;
-        case "camp1938":  this.StartAdvanceGame(3, 3, 0, 0, 1938); break;
-        case "camp1941":  this.StartAdvanceGame(3, 3, 0, 0, 1940); break;
+        case Utility.SCEN_ADVANCE:   this.StartAdvanceGame(3, 3, 0, 0, Utility.START_YEAR); break;
+        case Utility.SCEN_CAMP1938:  this.StartAdvanceGame(3, 3, 0, 0, 1938); break;
+        case Utility.SCEN_CAMP1941:  this.StartAdvanceGame(3, 3, 0, 0, 1940); break;
         default:
           ResultBox.ShowError("Unknown scenario '" + aScenario + "'", null, ResultBox.CenterState.YCenter, MessageBoxButtons.OK);
           return;
@@ -295,35 +295,35 @@ namespace ProvisioningCenter
     {
       switch (Utility.Work.mScenarioName)
       {
-        case "Grim":
+        case Utility.SCEN_GRIM:
           aLabel1 = "GRIM";
           aLabel2 = "(Half Pow)";
           break;
-        case "Urban":
+        case Utility.SCEN_URBAN:
           aLabel1 = "Urban";
           aLabel2 = "(Dbl Inf)";
           break;
-        case "Blitz":
+        case Utility.SCEN_BLITZ:
           aLabel1 = "Blitz";
           aLabel2 = "(Dbl Tank)";
           break;
-        case "Siege":
+        case Utility.SCEN_SIEGE:
           aLabel1 = "Siege";
           aLabel2 = "(Dbl Arty)";
           break;
-        case "Desert":
+        case Utility.SCEN_DESERT:
           aLabel1 = "Desert";
           aLabel2 = "(Dbl Recon)";
           break;
-        case "Navy":
+        case Utility.SCEN_NAVY:
           aLabel1 = "Navy";
           aLabel2 = "End Fall";
           break;
-        case "Spy":
+        case Utility.SCEN_SPY:
           aLabel1 = "Spies!";
           aLabel2 = "End Fall";
           break;
-        case "Air":
+        case Utility.SCEN_AIR:
           aLabel1 = "Air";
           aLabel2 = "End Fall";
           break;
@@ -402,11 +402,11 @@ namespace ProvisioningCenter
     {
       switch (Utility.rnd.Next(6))
       {
-        case 0: Utility.Work.mScenarioName = "Urban"; break;
-        case 1: Utility.Work.mScenarioName = "Desert"; break;
-        case 2: Utility.Work.mScenarioName = "Siege"; break;
-        case 3: Utility.Work.mScenarioName = "Blitz"; break;
-        default: Utility.Work.mScenarioName = "Advance"; break;
+        case 0: Utility.Work.mScenarioName = Utility.SCEN_URBAN; break;
+        case 1: Utility.Work.mScenarioName = Utility.SCEN_DESERT; break;
+        case 2: Utility.Work.mScenarioName = Utility.SCEN_SIEGE; break;
+        case 3: Utility.Work.mScenarioName = Utility.SCEN_BLITZ; break;
+        default: Utility.Work.mScenarioName = Utility.SCEN_ADVANCE; break;
       } // End of switch next random
 
       // The alternate-specialist year and the grim year override the random scenario. Rnd.Next(6)
@@ -415,7 +415,7 @@ namespace ProvisioningCenter
         Utility.Work.mScenarioName = this.GetAlternateSpecialistScenario();
       else
         if (Utility.Work.mYear == Utility.mGrimYear)
-          Utility.Work.mScenarioName = "Grim";
+          Utility.Work.mScenarioName = Utility.SCEN_GRIM;
     } // End of DetermineScenario
 
     // Each year have a turn with a specialist unit type in the mix instead of just tanks and trucks
@@ -440,13 +440,13 @@ namespace ProvisioningCenter
   public static string SpecToScenario(Unit.UnitType spec)
   {
     switch (spec) {
-      case Unit.UnitType.SHIP: return "Navy";
-      case Unit.UnitType.AIR: return "Air";
+      case Unit.UnitType.SHIP: return Utility.SCEN_NAVY;
+      case Unit.UnitType.AIR: return Utility.SCEN_AIR;
       default: break;
     }  // end of switch scenario type
 
     // Assume TROOPS
-    return "Spy";
+    return Utility.SCEN_SPY;
   } // end of SpecToScenario
 
 
@@ -877,7 +877,7 @@ namespace ProvisioningCenter
     // LoadAlternateUnits before the first battle in years where we load a different type of specialist.
     private void LoadAlternateUnits(string aScenarioName)
     {
-      if (aScenarioName == "Navy") {
+      if (aScenarioName == Utility.SCEN_NAVY) {
         for (int i = 0; i < 2; i++) {
           Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.SHIP, null, null, null, "Ship3", null, Utility.Side.WHITE);
           this.battleGrid.AddUnit(un, true);
@@ -897,7 +897,7 @@ namespace ProvisioningCenter
         return;
       } // end of see battle
 
-      if (aScenarioName == "Air") {
+      if (aScenarioName == Utility.SCEN_AIR) {
         for (int i = 0; i < 2; i++) {
           Unit un = Unit.CreateSpecificUnit(UnitRangeItem.UnitType.AIR, null, null, null, "Air3", null, Utility.Side.WHITE);
           this.battleGrid.AddUnit(un, true);
@@ -1480,11 +1480,11 @@ namespace ProvisioningCenter
       } // end of getting the right type
 
       bool outOfUnitRange = !Utility.UnitInRightMission(ut, Utility.Work.mScenarioName);
-      if (Utility.Work.mScenarioName == "Advance" || // any unit allowed in the Advance!
-         Utility.Work.mScenarioName == "Grim" ||  // also this one
-         Utility.Work.mScenarioName == "Navy" || // Ships for this one
-         Utility.Work.mScenarioName == "Air" || // also air power for this one!
-         Utility.Work.mScenarioName == "Spy") // and commandos for this one
+      if (Utility.Work.mScenarioName == Utility.SCEN_ADVANCE || // any unit allowed in the Advance!
+         Utility.Work.mScenarioName == Utility.SCEN_GRIM ||  // also this one
+         Utility.Work.mScenarioName == Utility.SCEN_NAVY || // Ships for this one
+         Utility.Work.mScenarioName == Utility.SCEN_AIR || // also air power for this one!
+         Utility.Work.mScenarioName == Utility.SCEN_SPY) // and commandos for this one
         outOfUnitRange = false; // basically always pass
 
       // Rnd.Next(100) > 50 is true 49 times in 100. In that case a unit type that does not fit the
