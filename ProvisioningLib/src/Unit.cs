@@ -207,8 +207,8 @@ namespace ProvisioningLib
                 var ci = cl[i];
                 CommodityItem existing2 = this.DesiredCommodities.GetCategory(ci.Category);
                 bool showSupport = false;
-                double size;
-                BitmapImage bitmap = CommodityItem.GetSquareBitmap(ci.NameValue, 40, "commod_" + i.ToString(), out size, false, showSupport);
+                double opacity;
+                BitmapImage bitmap = CommodityItem.GetSquareBitmap(ci.NameValue, 40, "commod_" + i.ToString(), out opacity, false, showSupport);
                 // An item with no bitmap is skipped entirely, so it gets no pips and does not take
                 // up a row.
                 if (bitmap != null) {
@@ -240,9 +240,9 @@ namespace ProvisioningLib
                         if (j < ci.AmountValue) {
                             // The key joins i*20 and j as text rather than adding them, so each
                             // item and pip pair gets its own key.
-                            i2 = CommodityItem.GetSquareBitmap(CommodityItem.COMMOD_FILLED, 40, "fill_" + (i * 20).ToString() + j.ToString(), out size, false, false);
+                            i2 = CommodityItem.GetSquareBitmap(CommodityItem.COMMOD_FILLED, 40, "fill_" + (i * 20).ToString() + j.ToString(), out opacity, false, false);
                         } else {
-                            i2 = CommodityItem.GetSquareBitmap(CommodityItem.COMMOD_UNFILLED, 40, "unfill_" + (i * 20).ToString() + j.ToString(), out size, false, false);
+                            i2 = CommodityItem.GetSquareBitmap(CommodityItem.COMMOD_UNFILLED, 40, "unfill_" + (i * 20).ToString() + j.ToString(), out opacity, false, false);
                         }
                         if (i2 != null) {
                             Rectangle rect2 = RectCanvas.CreateImageRectangle(i2, "fillrt_" + (i * 20).ToString() + j.ToString(), "fillrt_" + (i * 20).ToString() + j.ToString());
