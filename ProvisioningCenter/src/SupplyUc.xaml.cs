@@ -181,11 +181,11 @@ namespace ProvisioningCenter
 
 		private void AddGridEntry(CommodityItem ci, int i, CommodityList aHqList)
 		{
-			double ht;
+			double opacity;
 			// Each entry spans two grid columns, picture then label; Tag 3 lands in columns 6 and
 			// 7 of the 20 defined.
 			int col = i * 2;
-			BitmapImage bm = CommodityItem.GetSquareBitmap(ci.NameValue, 40, "commod_" + i.ToString(), out ht, false, false);
+			BitmapImage bm = CommodityItem.GetSquareBitmap(ci.NameValue, 40, "commod_" + i.ToString(), out opacity, false, false);
 			if (bm == null)
 			{
 				return;
@@ -283,8 +283,8 @@ namespace ProvisioningCenter
 
 			for (int i = 0; i < aList.Count; i++)
 			{
-				double ht;
-				BitmapImage bm = CommodityItem.GetSquareBitmap(aList[i], 40, "commod_" + i.ToString(), out ht, false, false);
+				double opacity;
+				BitmapImage bm = CommodityItem.GetSquareBitmap(aList[i], 40, "commod_" + i.ToString(), out opacity, false, false);
 				// Only the first six related items get a slot; the rest are not drawn.
 				if ((bm != null) && (i <= 5))
 				{
