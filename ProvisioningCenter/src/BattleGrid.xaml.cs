@@ -369,8 +369,7 @@ namespace ProvisioningCenter
         // GROUND is a display only phase, all Fight calcs are in DEFENCE_CENTER, including the much simpler Salvo and Normal Battles
         private void DoCombatRound()
         {
-            const int TOP_DOWN = 1;
-            int endRound = TOP_DOWN;
+            int endRound = 1;
 
             undoBtn.Visibility = Visibility.Hidden;      // not available in battlefront
             logger.Info("DoCombatRound:1: Forces at start (incl dead): Enemies=[" + Utility.Work.mEnemies.Count.ToString() + "], Friendlies =[" + Utility.Work.mFriendlies.Count.ToString() + "]");
