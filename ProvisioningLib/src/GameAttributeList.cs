@@ -315,7 +315,7 @@ namespace ProvisioningLib
         }
         #endregion // FindGet
 
-        #region MantraAccess
+        #region CurrentItemAccess
         /// <summary>
         /// Null when mCurIdx is -1, when the index is past the end, or after removals shrink the
         /// list below it.
@@ -330,7 +330,7 @@ namespace ProvisioningLib
             return mTheList[mCurIdx];
         }
 
-        #endregion // MantraAccess
+        #endregion // CurrentItemAccess
         #endregion // ListAccess
 
         #region PublicMethods
