@@ -76,7 +76,7 @@ namespace ProvisioningLib
         }
 
         /// <summary>
-        /// you can use the [] operator of ProvisioningSettingList to access any item 
+        /// you can use the [] operator of AtlantisLocSettingList to access any item 
         /// </summary>
         /// <param name="index"></param>
         /// <returns></returns>
